@@ -1,0 +1,12 @@
+using System;
+
+namespace BestHTTP.Extensions
+{
+	/// <summary>
+	/// Receives a TimeSpan difference on each heartbeat update.
+	/// </summary>
+	public interface IHeartbeat
+	{
+		void OnHeartbeatUpdate(TimeSpan dif);
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Has no members; it is a type with no data of its own.
+/// </summary>
+internal class EmptyType
+{
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Text;
+using Org.BouncyCastle.Asn1.X509;
+using Org.BouncyCastle.Crypto.Tls;
+using UnityEngine;
+
+namespace SeldaDor
+{
+    /// <summary>
+    /// Verifies the certificates sent by the server against the locally stored public certificates.
+    /// </summary>
+    public class BouncyCastlesVerifier : ICertificateVerifyer
+    {
+        public BouncyCastlesVerifier()
+        {
+        }
+
+        /// <summary>
+        /// Accepts the connection if any single cert in the chain matches a stored entry.
+        /// </summary>
+        public bool IsValid(Uri targetUri, X509CertificateStructure[] certs)
+        {
+            // With no store every connection is refused.
+            if (NHNX509CertificateStore.Instance == null)
+            {
+                Debug.Log("No Local Certificates to Verify");
+                return false;
+            }
+
+            byte[] encoded = null;
+            StringBuilder builder = new StringBuilder();
+            foreach (X509CertificateStructure cert in certs)
+            {
+                encoded = cert.GetEncoded();
+                // Hex-encodes the DER bytes in uppercase to match the raw cert data strings held
+                // in the store.
+                for (int i = 0; i < encoded.Length; i++)
+                {
+                    builder.AppendFormat("{0:x2}", encoded[i]);
+                }
+                string rawData = builder.ToString().ToUpper();
+                // Cleared per certificate so each lookup uses only that cert's hex.
+                Extensions.Clear(builder);
+                if (NHNX509CertificateStore.Instance.Contains(rawData))
+                {
+                    return true;
+                }
+            }
+
+            Debug.Log("Local certificates are missing an Entry:\n" + NHNX509CertificateStore.Instance.ToString());
+            return false;
+        }
+    }
+}
