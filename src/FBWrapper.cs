@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Facebook.Unity;
 using Facebook.MiniJSON;
 using SlotUtil;
+using PELDERIX = GlobalSlot.PELDERIX;
 
 public class FBWrapper
 {

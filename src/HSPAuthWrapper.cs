@@ -240,7 +240,7 @@ public class HSPAuthWrapper
 		public OnAccountMappingCompleted Callback { get;set; }
 	}
 
-	public static void Logout(PELDERIX.OnCompleted callback)
+	public static void Logout(PELDERIX.OnCompleted callback = null)
 	{
 		if(HSPCore.IsLoggedIn) {
 			HSPCore.GetInstance().Logout(new LogoutCB(callback));

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
 using SlotUtil;
+using PELDERIX = GlobalSlot.PELDERIX;
 
 /// <summary>
 /// Wraps the platform payment SDK and maps its results to the game's own result codes before

@@ -1,5 +1,6 @@
 using SlotUtil;
 using UnityEngine;
+using PELDERIX = GlobalSlot.PELDERIX;
 
 public class HSPUtilWrapper
 {

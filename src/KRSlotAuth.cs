@@ -1,6 +1,7 @@
 using Facebook.Unity;
 
 using NE.Slot;
+using PELDERIX = GlobalSlot.PELDERIX;
 
 public class KRSlotAuth : SlotAuthBase
 {

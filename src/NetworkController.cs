@@ -8,7 +8,7 @@ using BestHTTP;
 using System.Net;
 using System.Reflection;
 using Ionic.Zlib;
-using PELDERIXUtil;
+using PELDERIX = GlobalSlot.PELDERIX;
 
 /// <summary>
 /// Result handed to every success or error callback; code is an ErrorCode value or an HTTP status.
@@ -253,7 +253,7 @@ public class NetworkController : MonoSingleton<NetworkController> {
             // Success
             if (callback.normal != null) {
                 var response = new NetworkResponse();
-                response.code = (int)ErrorCode.Success;
+                response.code = (int)ErrorCode.COMMON_SUCCESS;
                 response.dataAsText = httpResponse.DataAsText;
                 
                 if (zipPacket == true && httpRequest.Uri.ToString().Contains("image.dorlelio.com") == false) {
@@ -286,7 +286,7 @@ public class NetworkController : MonoSingleton<NetworkController> {
             return;
         } else {
             NetworkResponse response = new NetworkResponse();
-            response.code = (int)ErrorCode.Success;
+            response.code = (int)ErrorCode.COMMON_SUCCESS;
             response.dataAsText = responseData;
 
             callback(response);
@@ -394,11 +394,11 @@ public class NetworkController : MonoSingleton<NetworkController> {
                 OnNetworkError(httpResponse.StatusCode, string.Empty, errorCallback);
             }
         } else if (httpRequest.State == HTTPRequestStates.TimedOut) {
-            OnNetworkError((int)ErrorCode.TimeOut, string.Empty, errorCallback);
+            OnNetworkError((int)ErrorCode.TIMEOUT, string.Empty, errorCallback);
         } else {
             SlotUtil.Log.Error("Invalid response data req:" + targetString + " state:" + httpRequest.State);
 
-            OnNetworkError((int)ErrorCode.ConnectionError, string.Empty, errorCallback);
+            OnNetworkError((int)ErrorCode.CONNECTION_FAIL, string.Empty, errorCallback);
         }
     }
 
@@ -439,7 +439,7 @@ public class NetworkController : MonoSingleton<NetworkController> {
     public void OpenSystemErrorPopup(int code, string message = null, Action<int> onClickButton = null)
     {
         switch(code) {
-        case (int)ErrorCode.ConnectionError:
+        case (int)ErrorCode.CONNECTION_FAIL:
             PopupManager.Instance.OpenSystemPopup(
                 SystemPopupTypes.ConnectionError,
                 (btnIndex) => {
@@ -449,7 +449,7 @@ public class NetworkController : MonoSingleton<NetworkController> {
             break;
 
         // Only the timeout popup forwards onClickButton, so callers can resume after it.
-        case (int)ErrorCode.TimeOut:
+        case (int)ErrorCode.TIMEOUT:
             PopupManager.Instance.OpenSystemPopup(
                 SystemPopupTypes.TimeoutError,
                 onClickButton

@@ -1,6 +1,7 @@
 using Facebook.Unity;
 using SlotUtil;
 using UnityEngine;
+using PELDERIX = GlobalSlot.PELDERIX;
 
 /// <summary>
 /// Shared login flow: platform SDK sign-in, then game server login, then result popups. Subclasses

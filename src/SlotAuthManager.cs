@@ -1,5 +1,7 @@
 using System;
 using UnityEngine;
+using GlobalSlot.Authentication;
+using PELDERIX = GlobalSlot.PELDERIX;
 
 
 public class SlotAuthManager

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using PELDERIX = GlobalSlot.PELDERIX;
 
 /// <summary>
 /// Keeps the current machine's data in static fields. Only one machine's data is live at a time,

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using DG.Tweening;
-using Spin = SpinCurve.CurveAdjustment;
+using Spin = Slot.SpinCurve.CurveAdjustment;
 
 namespace Slot
 {
