@@ -1,0 +1,5 @@
+public enum MachineTypes
+{
+    Normal,
+    HighRoller
+}

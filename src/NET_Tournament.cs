@@ -1,0 +1,16 @@
+using System;
+
+[Serializable]
+public class NET_TournamentMachine
+{
+}
+
+[Serializable]
+public class NET_TournamentInstance
+{
+}
+
+[Serializable]
+public class NET_TournamentHistory
+{
+}

@@ -1,0 +1,6 @@
+using System;
+
+[Serializable]
+public class NET_UI_User
+{
+}

@@ -1,0 +1,6 @@
+namespace Welnetec.Slots.Bonus.Reel.V1
+{
+    public class RoamingWildsFeature
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Welnetec.Utilities
+{
+    public class BundleDownloadReturnPack<T>
+    {
+    }
+}

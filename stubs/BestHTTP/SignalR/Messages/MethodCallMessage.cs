@@ -1,0 +1,7 @@
+// Stand-in for the Best HTTP asset's SignalR method call message (name only: the game's BestHTTP skeleton refers to it).
+namespace BestHTTP.SignalR.Messages
+{
+    public class MethodCallMessage
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the Best HTTP asset's WebSocket frame types (name only: the game's BestHTTP skeleton refers to it).
+namespace BestHTTP.WebSocket.Frames
+{
+    public enum WebSocketFrameTypes : byte
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for FullSerializer: fsMemberSerialization, the name only.
+namespace FullSerializer
+{
+    public enum fsMemberSerialization
+    {
+        OptIn
+    }
+}
