@@ -64,6 +64,7 @@ public class SlotsGameManager : SlotsSceneManager
 		{
 			// Before the reply comes the quick stop waits for it; after, it splices again at once.
 			_quickStop = true;
+			Debug.Log("Quick stop");
 			if (_stops != null)
 			{
 				_spinManager.SpinTo(SpinManager.SpinType.QUICK_STOP, _stops, _anticipation);
@@ -99,6 +100,8 @@ public class SlotsGameManager : SlotsSceneManager
 		SlotData.IsDataLoaded = true;
 		Backdrop.material.mainTexture = new Texture2D(1, 1);
 		BackdropTextureReceived = true;
+		GlobalData.player.currentBetIndex = SlotData.game.betlevel.defaultBetIndex;
+		GlobalData.player.currentBetCoin = SlotData.game.betlevel.betCoins[SlotData.game.betlevel.defaultBetIndex];
 
 		NET_SlotInfo_Layout layout = SlotData.window.standard;
 		NET_SlotInfo_SpinTiming[] timings = new NET_SlotInfo_SpinTiming[]
@@ -154,7 +157,7 @@ public class SlotsGameManager : SlotsSceneManager
 		{
 			int top = layout.reelTopOffsets[i] - layout.reelTopBuffer[i];
 			expected[i] = Enumerable.Range(0, WindowSlotCount(layout, i))
-				.Select(j => _strips[i][(((_stops[i] + top + j) % _strips[i].Length) + _strips[i].Length) % _strips[i].Length]).ToArray();
+				.Select(j => _strips[i][(_stops[i] + top + j + _strips[i].Length) % _strips[i].Length]).ToArray();
 		}
 		SpinResultVerifier.Expect(expected);
 		_spinManager.SpinTo(SpinManager.SpinType.CURRENT, _stops, _anticipation);

@@ -7,24 +7,6 @@ namespace UnityEngine
     {
         private readonly List<Keyframe> _keys = new List<Keyframe>();
 
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            foreach (Keyframe key in keys)
-            {
-                AddKey(key);
-            }
-        }
-
-        public Keyframe[] keys
-        {
-            get { return _keys.ToArray(); }
-        }
-
-        public int length
-        {
-            get { return _keys.Count; }
-        }
-
         // Keys stay sorted by time; a second key at the same time is refused (-1).
         public int AddKey(Keyframe key)
         {

@@ -18,11 +18,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled
-        {
-            get { return _enabled && _gameObject.activeInHierarchy; }
-        }
-
         internal virtual void OnEnabledChanged()
         {
         }

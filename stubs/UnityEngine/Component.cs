@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine (headless, in memory): Component, a part attached to a GameObject.
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -27,21 +29,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return _gameObject.GetComponent<T>();
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return _gameObject.GetComponents<T>();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return _gameObject.GetComponentInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return _gameObject.GetComponentsInChildren<T>(false);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -74,18 +61,44 @@ namespace UnityEngine
 
         internal void CopyFieldsFrom(Component source, Dictionary<Object, Object> copies)
         {
-            for (System.Type type = GetType(); type != typeof(Component); type = type.BaseType)
+            for (Type type = GetType(); type != typeof(Component); type = type.BaseType)
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (IsSerialized(field) || (type == typeof(Behaviour) && field.Name == "_enabled"))
                     {
-                        object value = field.GetValue(source);
-                        Object copy;
-                        field.SetValue(this, value is Object && copies.TryGetValue((Object)value, out copy) ? copy : value);
+                        field.SetValue(this, CopyValue(field.GetValue(source), copies));
                     }
                 }
             }
+        }
+
+        // A reference into the copied tree becomes its copy; a list or array becomes a new one, as Unity copies serialized data.
+        private static object CopyValue(object value, Dictionary<Object, Object> copies)
+        {
+            Object copy;
+            if (value is Object && copies.TryGetValue((Object)value, out copy))
+            {
+                return copy;
+            }
+            IList list = value as IList;
+            if (list == null || !(value is Array || value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>)))
+            {
+                return value;
+            }
+            IList result = value is Array ? (IList)((Array)value).Clone() : (IList)Activator.CreateInstance(value.GetType());
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (value is Array)
+                {
+                    result[i] = CopyValue(list[i], copies);
+                }
+                else
+                {
+                    result.Add(CopyValue(list[i], copies));
+                }
+            }
+            return result;
         }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal readonly MonoBehaviour _owner;
-        internal readonly IEnumerator _routine;
         internal readonly string _methodName;
         internal bool _done;
         private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
@@ -20,7 +19,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             _owner = owner;
-            _routine = routine;
             _methodName = methodName;
             _stack.Push(routine);
         }

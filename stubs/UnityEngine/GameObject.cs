@@ -13,10 +13,6 @@ namespace UnityEngine
         internal bool _templateActive;
         private readonly Transform _transform;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, true, true)
         {
         }
@@ -112,17 +108,6 @@ namespace UnityEngine
                 }
             }
             return found.ToArray();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            T[] found = GetComponentsInChildren<T>(false);
-            return found.Length > 0 ? found[0] : default(T);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -242,10 +227,10 @@ namespace UnityEngine
 
         // A copy of this object and its children, in the scene; components' public and [SerializeField] fields are copied,
         // a reference to an object inside the copied tree pointing to its copy, as Unity does.
-        internal GameObject Clone(Transform parent)
+        internal GameObject Clone()
         {
             Dictionary<Object, Object> copies = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-            GameObject clone = CloneTree(parent, false, copies);
+            GameObject clone = CloneTree(null, false, copies);
             foreach (KeyValuePair<Object, Object> pair in copies)
             {
                 if (pair.Key is Component && !(pair.Key is Transform))

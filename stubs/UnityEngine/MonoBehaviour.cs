@@ -16,34 +16,18 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo method = Host.FindMethod(GetType(), methodName, true);
+            MethodInfo method = Host.FindMethod(GetType(), methodName, false);
             if (method == null || !typeof(IEnumerator).IsAssignableFrom(method.ReturnType))
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            object[] args = method.GetParameters().Length == 0 ? null : new[] { value };
-            return BeginCoroutine((IEnumerator)method.Invoke(this, args), methodName);
+            return BeginCoroutine((IEnumerator)method.Invoke(this, null), methodName);
         }
 
         public void StopCoroutine(string methodName)
         {
             Host.StopCoroutines(this, c => c._methodName == methodName);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Host.StopCoroutines(this, c => c._routine == routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Host.StopCoroutines(this, c => c == routine);
         }
 
         public void StopAllCoroutines()
@@ -60,7 +44,7 @@ namespace UnityEngine
             }
             if (!_gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
             Coroutine coroutine = new Coroutine(this, routine, methodName);

@@ -54,13 +54,8 @@ namespace UnityEngine
             return name + " (" + GetType().FullName + ")";
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Instantiate(original, null);
-        }
-
         // A GameObject (or a component's GameObject) is cloned with its children and components; anything else is copied.
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        public static T Instantiate<T>(T original) where T : Object
         {
             if (IsNull(original))
             {
@@ -72,7 +67,7 @@ namespace UnityEngine
             {
                 return (T)original.MemberwiseClone();
             }
-            GameObject clone = source.Clone(parent);
+            GameObject clone = source.Clone();
             return component == null ? clone as T : clone._components[source._components.IndexOf(component)] as T;
         }
 

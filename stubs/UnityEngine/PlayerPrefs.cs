@@ -45,24 +45,12 @@ namespace UnityEngine
             }
         }
 
-        public static void DeleteKey(string key)
-        {
-            lock (_values)
-            {
-                _values.Remove(key);
-            }
-        }
-
         public static void DeleteAll()
         {
             lock (_values)
             {
                 _values.Clear();
             }
-        }
-
-        public static void Save()
-        {
         }
 
         private static void Set(string key, object value)

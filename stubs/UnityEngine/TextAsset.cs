@@ -14,10 +14,5 @@ namespace UnityEngine
         {
             get { return _text; }
         }
-
-        public override string ToString()
-        {
-            return _text;
-        }
     }
 }

@@ -6,7 +6,6 @@ namespace UnityEngine
     public static class Time
     {
         private static readonly Stopwatch _clock = Stopwatch.StartNew();
-        private static float _lastFrame;
 
         public static float time { get; private set; }
 
@@ -14,14 +13,7 @@ namespace UnityEngine
 
         public static float unscaledTime { get; private set; }
 
-        public static float unscaledDeltaTime { get; private set; }
-
         public static float timeScale { get; set; } = 1f;
-
-        public static int frameCount
-        {
-            get { return Host.FrameCount; }
-        }
 
         public static float realtimeSinceStartup
         {
@@ -31,10 +23,8 @@ namespace UnityEngine
         internal static void NextFrame()
         {
             float now = realtimeSinceStartup;
-            unscaledDeltaTime = now - _lastFrame;
+            deltaTime = (now - unscaledTime) * timeScale;
             unscaledTime = now;
-            _lastFrame = now;
-            deltaTime = unscaledDeltaTime * timeScale;
             time += deltaTime;
         }
     }

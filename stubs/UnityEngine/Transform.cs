@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine (headless, in memory): Transform, position/scale in the hierarchy (rotations are held, not applied: the game turns nothing).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _parent;
         internal readonly List<Transform> _children = new List<Transform>();
@@ -64,12 +63,7 @@ namespace UnityEngine
             get { return _children.Count; }
         }
 
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
-
-        public void SetParent(Transform parent, bool worldPositionStays)
+        private void SetParent(Transform parent, bool worldPositionStays)
         {
             for (Transform t = parent; t != null; t = t._parent)
             {
@@ -125,19 +119,14 @@ namespace UnityEngine
             return Find(n);
         }
 
-        public Vector3 TransformPoint(Vector3 localPoint)
+        private Vector3 TransformPoint(Vector3 localPoint)
         {
             return position + Vector3.Scale(lossyScale, localPoint);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 worldPoint)
+        private Vector3 InverseTransformPoint(Vector3 worldPoint)
         {
             return Vector3.Scale(Inverse(lossyScale), worldPoint - position);
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return new List<Transform>(_children).GetEnumerator();
         }
 
         // Placed as a clone is: under the parent with the original's local values.

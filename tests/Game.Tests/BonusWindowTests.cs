@@ -27,6 +27,7 @@ public class BonusWindowTests : IDisposable
         Time.timeScale = 1f;
         if (_server != null)
         {
+            Configuration.ServerAddress = null;
             _server.Stop();
         }
     }
@@ -254,7 +255,7 @@ public class BonusWindowTests : IDisposable
     public void Windows_TakeTheGamesBackdropTexture()
     {
         _server = GameServerHost.Start();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", _server.Url);
+        Configuration.ServerAddress = _server.Url;
         SlotsGameManager game = new GameObject("Game").AddComponent<SlotsGameManager>();
         Assert.True(Host.RunUntil(() => game.BackdropTextureReceived));
         Texture backdrop = new Texture2D(16, 9);

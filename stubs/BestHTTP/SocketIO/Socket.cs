@@ -12,7 +12,7 @@ namespace BestHTTP.SocketIO
     /// </summary>
     public class Socket
     {
-        private static readonly string[] TypeNames = { "connect", "disconnect", "event", "ack", "error", "binaryevent", "binaryack" };
+        private static readonly string[] _typeNames = { "connect", "disconnect", "event", "ack", "error", "binaryevent", "binaryack" };
 
         private readonly SocketIOClient.SocketIO _client;
         private readonly Dictionary<string, List<SocketIOCallback>> _handlers = new Dictionary<string, List<SocketIOCallback>>();
@@ -28,17 +28,17 @@ namespace BestHTTP.SocketIO
             _client.OnConnected += (sender, e) =>
             {
                 _isOpen = true;
-                Deliver(SocketIOEventTypes.Connect, TypeNames[0], string.Empty, new object[0]);
+                Deliver(SocketIOEventTypes.Connect, _typeNames[0], string.Empty, new object[0]);
             };
             _client.OnDisconnected += (sender, reason) =>
             {
                 _isOpen = false;
                 if (!_closed)
                 {
-                    Deliver(SocketIOEventTypes.Disconnect, TypeNames[1], string.Empty, new object[] { reason });
+                    Deliver(SocketIOEventTypes.Disconnect, _typeNames[1], string.Empty, new object[] { reason });
                 }
             };
-            _client.OnError += (sender, error) => Deliver(SocketIOEventTypes.Error, TypeNames[4], string.Empty, new object[] { error });
+            _client.OnError += (sender, error) => Deliver(SocketIOEventTypes.Error, _typeNames[4], string.Empty, new object[] { error });
             _client.OnAny((name, context) =>
             {
                 List<object> data = MiniJSON.Json.Deserialize(context.RawText) as List<object> ?? new List<object>();
@@ -49,7 +49,7 @@ namespace BestHTTP.SocketIO
             });
 
             _outgoing = _client.ConnectAsync();
-            _outgoing.ContinueWith(t => Deliver(SocketIOEventTypes.Error, TypeNames[4], string.Empty,
+            _outgoing.ContinueWith(t => Deliver(SocketIOEventTypes.Error, _typeNames[4], string.Empty,
                 new object[] { t.Exception.GetBaseException().Message }), TaskContinuationOptions.OnlyOnFaulted);
             manager.WatchTimeout(_outgoing);
         }
@@ -65,7 +65,7 @@ namespace BestHTTP.SocketIO
 
         public void On(SocketIOEventTypes type, SocketIOCallback callback)
         {
-            On(TypeNames[(int)type], callback);
+            On(_typeNames[(int)type], callback);
         }
 
         public void On(string eventName, SocketIOCallback callback)
@@ -106,7 +106,7 @@ namespace BestHTTP.SocketIO
             _closed = true;
             Manager.Remove(this);
             _outgoing = _outgoing.ContinueWith(t => _client.DisconnectAsync()).Unwrap().ContinueWith(t => _client.Dispose());
-            Deliver(SocketIOEventTypes.Disconnect, TypeNames[1], string.Empty, new object[] { "io client disconnect" });
+            Deliver(SocketIOEventTypes.Disconnect, _typeNames[1], string.Empty, new object[] { "io client disconnect" });
         }
 
         private void Deliver(SocketIOEventTypes type, string eventName, string payload, object[] args)
