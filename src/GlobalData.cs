@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using PELDERIX = GlobalSlot.PELDERIX;
 
 /// <summary>
@@ -18,7 +19,7 @@ public static class GlobalData
     /// The lobby's machines, the one being played (null in the lobby), the golden wheel's products, and where the
     /// player opened the purchase from.
     /// </summary>
-    public static System.Collections.Generic.List<NET_LobbyInfo_Machine> machines = new System.Collections.Generic.List<NET_LobbyInfo_Machine>();
+    public static List<NET_LobbyInfo_Machine> machines = new List<NET_LobbyInfo_Machine>();
     public static NET_LobbyInfo_Machine Machine;
     public static GoldenWheelData goldenWheelData = new GoldenWheelData();
     public static PurchaseEntryPath PurchaseEntryPath { get; set; }

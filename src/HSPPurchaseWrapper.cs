@@ -54,7 +54,7 @@ public class HSPPurchaseWrapper
             }
             else if (result.GetCode() == PlatformCommon.Code.HSP_TIMEOUT)
             {
-                _callback(GSP.TIMEOUT_ERROR);
+                _callback(PELDERIX.TIMEOUT_ERROR);
             }
             else if (result.GetCode() == PlatformCommon.Code.HSP_PURCHASE_USER_CANCELLED || result.GetCode() == PlatformCommon.Code.HSP_USER_CANCELLED)
             {
@@ -65,7 +65,7 @@ public class HSPPurchaseWrapper
                 // The detail code is only logged; the caller sees just the generic payment library
                 // error.
                 Log.Error(string.Format("{0}({1})", "Payment library error occurred", result.GetDetailCode()));
-                _callback(GSP.PAYMENT_LIB_ERROR);
+                _callback(PELDERIX.PAYMENT_LIB_ERROR);
             }
             else
             {

@@ -21,6 +21,7 @@ namespace GlobalSlot
         public const int UPDATE_CHECKED_ERROR = ErrorCode.UPDATE_RECOMMENDED;
         public const int MAINTENANCE_ERROR = ErrorCode.MAINTENANCE;
         public const int NO_SERVICE_ERROR = ErrorCode.NOT_ALLOWED_USER;
+        public const int PAYMENT_LIB_ERROR = ErrorCode.PAY_FAIL;
 
         /// <summary>
         /// Online first, so the default play mode talks to the server.

@@ -34,6 +34,7 @@ public class ShopTests : IDisposable
 
     public void Dispose()
     {
+        Configuration.ServerAddress = null;
         _server.Stop();
     }
 
@@ -103,10 +104,10 @@ public class ShopTests : IDisposable
     {
         LogIn();
 
-        Assert.Equal(GSP.PAYMENT_LIB_ERROR, Buy("coins.1", PELDERIX.PurchaseTypes.Shop));
+        Assert.Equal(PELDERIX.PAYMENT_LIB_ERROR, Buy("coins.1", PELDERIX.PurchaseTypes.Shop));
         Assert.NotNull(GameObject.Find(SystemPopupTypes.PurchaseError.ToString()));
         Assert.Equal(0, _server.DeliveryCount);
-        Assert.Equal(GSP.PAYMENT_LIB_ERROR, Buy("coins.1", PELDERIX.PurchaseTypes.Shop));
+        Assert.Equal(PELDERIX.PAYMENT_LIB_ERROR, Buy("coins.1", PELDERIX.PurchaseTypes.Shop));
     }
 
     [Fact]
@@ -130,10 +131,10 @@ public class ShopTests : IDisposable
     {
         var cases = new Dictionary<int, int>
         {
-            { PlatformCommon.Code.HSP_TIMEOUT, GSP.TIMEOUT_ERROR },
+            { PlatformCommon.Code.HSP_TIMEOUT, PELDERIX.TIMEOUT_ERROR },
             { PlatformCommon.Code.HSP_PURCHASE_USER_CANCELLED, PELDERIX.PURCHASE_USER_CANCELLED_ERROR },
             { PlatformCommon.Code.HSP_USER_CANCELLED, PELDERIX.PURCHASE_USER_CANCELLED_ERROR },
-            { PlatformCommon.Code.HSP_PAYMENT_LIB_ERR, GSP.PAYMENT_LIB_ERROR },
+            { PlatformCommon.Code.HSP_PAYMENT_LIB_ERR, PELDERIX.PAYMENT_LIB_ERROR },
             { 12345, 12345 },
         };
         foreach (KeyValuePair<int, int> pair in cases)
