@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using System.Reflection;
 using GameServer;
 using UIFramework;
 using UnityEngine;
@@ -174,18 +173,6 @@ public class BonusWindowTests : IDisposable
     {
         SpinErrorWindow window = Open<SpinErrorWindow>("SpinErrorWindow");
         Transform node = window.transform.Find("ScaleNode");
-        // The scene file's references, as the inspector sets them.
-        foreach (var reference in new Dictionary<string, Component>
-        {
-            { "_okayButton", node.Find("OkayButton").GetComponent<UIButton>() },
-            { "_bodyText", node.Find("Body").GetComponent<UILabel>() },
-            { "_header", node.Find("Header").GetComponent<UILabel>() },
-            { "_scaleNode", node },
-            { "_throbber", node.Find("Throbber").GetComponent<Throbber>() },
-        })
-        {
-            typeof(SpinErrorWindow).GetField(reference.Key, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, reference.Value);
-        }
         window.gameObject.SetActive(true);
 
         window.Activate();
