@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Slot;
 using UnityEngine;
@@ -58,7 +59,7 @@ public class SlotsGameManager : SlotsSceneManager
 			_quickStop = false;
 			_spinManager.StartSpinning(SpinManager.SpinType.NORMAL);
 			Debug.Log("Reels started");
-			NetworkController.Instance.Send(new NET_Spin_C2S(), OnSpinResult);
+			NetworkController.Instance.Send(new NET_Spin_C2S(), OnSpinResult, OnSpinError);
 		}
 		else if (!_quickStop)
 		{
@@ -149,7 +150,11 @@ public class SlotsGameManager : SlotsSceneManager
 	{
 		NET_Spin_S2C data = new ResponseHandler<NET_Spin_S2C>(response).Data;
 		_stops = data.spinResult.er.ToArray();
-		Debug.Log("Spin result: stops " + string.Join(", ", _stops));
+		// NET_SpinResult has no update block; the new balance is read from the reply's spinResult.u.
+		Dictionary<string, object> reply = MiniJSON.Json.Deserialize(response.dataAsText) as Dictionary<string, object>;
+		Dictionary<string, object> update = (reply["spinResult"] as Dictionary<string, object>)["u"] as Dictionary<string, object>;
+		GlobalData.player.coin = System.Convert.ToInt64(update["coin"]);
+		Debug.Log(string.Format("Spin result: stops {0}; coins {1}", string.Join(", ", _stops), GlobalData.player.coin));
 
 		NET_SlotInfo_Layout layout = SlotData.window.standard;
 		string[][] expected = new string[_reels.Length][];
@@ -165,6 +170,17 @@ public class SlotsGameManager : SlotsSceneManager
 		{
 			_spinManager.SpinTo(SpinManager.SpinType.QUICK_STOP, _stops, _anticipation);
 		}
+	}
+
+	/// <summary>
+	/// The spin request failed after its retries: the spin-error window reports the lost connection.
+	/// </summary>
+	private void OnSpinError(NetworkResponse response)
+	{
+		SpinErrorWindow window = Instantiate(Resources.Load<GameObject>("Windows/SpinErrorWindow")).GetComponent<SpinErrorWindow>();
+		window.gameObject.SetActive(true);
+		window.Activate();
+		window.OnTimeOut();
 	}
 
 	private void OnReelSpinComplete(object sender, ReelSpinCompleteEventArgs args)

@@ -58,6 +58,6 @@ public class SpinErrorWindow : PopUpWindow
 
     public void LoadLobby()
     {
-		Debug.LogWarning("## remove topnav ref");
+		SlotSceneManager.Instance.LoadScene(PELDERIXSceneType.Lobby);
     }
 }

@@ -187,8 +187,6 @@ public class BonusWindowTests : IDisposable
         Assert.StartsWith("Failed to sync client to server.", Label(window, "Body").text);
         Assert.False(node.Find("Throbber").gameObject.activeSelf);
         Assert.True(node.Find("OkayButton").gameObject.activeSelf);
-        Tap(window, "OkayButton");
-        Assert.Contains("## remove topnav ref", _log);
     }
 
     [Fact]

@@ -219,19 +219,38 @@ public class NetworkTests : IDisposable
     {
         Configuration.AppType = Configuration.AppTypes.DrametorSlotsKr;
         Application.internetReachability = NetworkReachability.NotReachable;
+        List<string> log = new List<string>();
+        Application.LogCallback onLog = (condition, stackTrace, type) => log.Add(condition);
+        Application.logMessageReceived += onLog;
 
         Assert.Null(Send(new NET_GetSlotInfo_C2S()));
         Tap("OfflineMode", 0);
         Assert.Equal(PELDERIX.PlayModes.Offline, GlobalData.PlayMode);
         Assert.Equal(new[] { "Lobby" }, _scenes);
 
-        Dictionary<string, object> spin = (Dictionary<string, object>)MiniJSON.Json.Deserialize(Send(new NET_Spin_C2S()).dataAsText);
-        Dictionary<string, object> result = (Dictionary<string, object>)spin["spinResult"];
-        long won = ((List<object>)result["w"]).Sum(w => (long)((Dictionary<string, object>)w)["a"]);
-        long coin = 1000000 - 5000 + won;
-        Assert.Equal(5, ((List<object>)result["er"]).Count);
-        Assert.Equal(coin, ((Dictionary<string, object>)result["u"])["coin"]);
+        // Each offline spin's balance builds on the one before: the bet goes, the sample round's wins come.
+        SlotsGameManager game = new GameObject("Game").AddComponent<SlotsGameManager>();
+        Assert.True(Host.RunUntil(() => game.Reels != null));
+        long coin = GlobalData.player.coin;
+        for (int spin = 1; spin <= 2; spin++)
+        {
+            game.Spin();
+            Assert.True(Host.RunUntil(() => log.Count(l => l == "Spin complete") == spin));
+            string[] result = log.Last(l => l.StartsWith("Spin result")).Split("stops ")[1].Split("; coins ");
+            coin += Won(result[0]) * (GlobalData.player.currentBetIndex + 1) - GlobalData.player.currentBetCoin;
+            Assert.Equal(coin, long.Parse(result[1]));
+        }
+        Application.logMessageReceived -= onLog;
         Assert.Equal(coin, JsonUtility.FromJson<NET_GetLobbyInfo_S2C>(Send(new NET_GetLobbyInfo_C2S()).dataAsText).userData.coin);
+    }
+
+    // What the sample round with these stops pays at the first bet index.
+    private static long Won(string stops)
+    {
+        Dictionary<string, object> round = Enumerable.Range(0, 30)
+            .Select(i => (Dictionary<string, object>)((Dictionary<string, object>)MiniJSON.Json.Deserialize(Resources.Load<TextAsset>("Data/s" + i).text))["spinResult"])
+            .Single(r => string.Join(", ", (List<object>)r["er"]) == stops);
+        return ((List<object>)round["w"]).Sum(w => (long)((Dictionary<string, object>)w)["a"]);
     }
 
     [Fact]

@@ -42,7 +42,7 @@ public class SpinTests : IDisposable
         game.Spin();
         Assert.True(Host.RunUntil(() => _log.Any(l => l.EndsWith("Spin complete"))));
 
-        int[] stops = _log.Single(l => l.Contains("Spin result: stops ")).Split("stops ")[1].Split(", ").Select(int.Parse).ToArray();
+        int[] stops = _log.Single(l => l.Contains("Spin result: stops ")).Split("stops ")[1].Split(";")[0].Split(", ").Select(int.Parse).ToArray();
         for (int reel = 0; reel < game.Reels.Length; reel++)
         {
             List<string> strip = SlotData.symbol.reelSets.normal[0].reelStrips[reel].symbols;
@@ -52,6 +52,23 @@ public class SpinTests : IDisposable
             }
         }
         Assert.DoesNotContain(_log, l => l.StartsWith("Error"));
+    }
+
+    [Fact]
+    public void FailedSpinReportsTheLostConnectionAndItsButtonLoadsTheLobby()
+    {
+        List<string> scenes = new List<string>();
+        Host.SceneLoading += scenes.Add;
+        SlotsGameManager game = new GameObject("Game").AddComponent<SlotsGameManager>();
+        Assert.True(Host.RunUntil(() => game.Reels != null));
+        _server.FailNext("spin", 500, "{\"code\":77,\"message\":\"down\"}");
+
+        game.Spin();
+
+        Assert.True(Host.RunUntil(() => GameObject.Find("OkayButton") != null));
+        Assert.Equal("LOST CONNECTION", UnityEngine.Object.FindObjectOfType<SpinErrorWindow>().GetComponentsInChildren<UILabel>(false).Single(l => l.name == "Header").strokeText);
+        EventDelegate.Execute(GameObject.Find("OkayButton").GetComponent<UIButton>().onClick);
+        Assert.Equal(new[] { "Lobby" }, scenes);
     }
 
     [Fact]
