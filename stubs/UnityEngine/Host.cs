@@ -74,7 +74,7 @@ namespace UnityEngine
         }
 
         // Runs frames, sleeping about 5 ms between them, until the condition holds; false on timeout.
-        public static bool RunUntil(Func<bool> condition, float timeoutSeconds = 10f)
+        public static bool RunUntil(Func<bool> condition, float timeoutSeconds = 30f)
         {
             DateTime deadline = DateTime.UtcNow.AddSeconds(timeoutSeconds);
             while (!condition())

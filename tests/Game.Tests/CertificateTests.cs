@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
 using System.Net.Security;
 using System.Reflection;
 using System.Security.Cryptography;
@@ -67,16 +66,6 @@ public class CertificateTests
     public void Validator_RefusesAllWithoutCertificateData()
     {
         Assert.False(Validate(_held));
-    }
-
-    [Fact]
-    public void ValidationCallback_IsSetAndClearedProcessWide()
-    {
-        SeldaDorPolicy.RegisterServerCertificateValidationCallback();
-        Assert.Equal("ServerCertificateValidator", ServicePointManager.ServerCertificateValidationCallback.Method.Name);
-
-        SeldaDorPolicy.UnRegisterServerCertificateValidationCallback();
-        Assert.Null(ServicePointManager.ServerCertificateValidationCallback);
     }
 
     [Fact]

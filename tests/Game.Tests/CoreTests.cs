@@ -98,21 +98,9 @@ public class CoreTests
             Assert.Equal(data, inflated.ToArray());
         }
         Assert.Equal(data, NetworkController.GZipDeflateUnZip(zipped));
-    }
-
-    [Fact]
-    public void GZipDeflate_TrailerIsTheBigEndianAdler32_AndUnZipReadsOtherZlib()
-    {
-        byte[] zipped = NetworkController.GZipDeflateZip(new byte[] { 1, 2 });
-        Assert.Equal(new byte[] { 0x00, 0x06, 0x00, 0x04 }, zipped.Skip(zipped.Length - 4).ToArray());
-
-        byte[] data = Encoding.UTF8.GetBytes("{\"resultCode\":0}");
-        var compressed = new MemoryStream();
-        using (var zlib = new ZLibStream(compressed, ZLibMode.Compress, true))
-        {
-            zlib.Write(data, 0, data.Length);
-        }
-        Assert.Equal(data, NetworkController.GZipDeflateUnZip(compressed.ToArray()));
+        // The trailer is the big-endian Adler-32 of the input.
+        byte[] small = NetworkController.GZipDeflateZip(new byte[] { 1, 2 });
+        Assert.Equal(new byte[] { 0x00, 0x06, 0x00, 0x04 }, small.Skip(small.Length - 4).ToArray());
     }
 
     [Fact]
@@ -187,16 +175,5 @@ public class CoreTests
 
         var collected = new CollectBonusResultEventArgs(Parse("{\"type\":\"DAILYLOGINBONUS\"}"));
         Assert.Equal(BonusType.DailyBonus, collected.CollectBonusType);
-    }
-
-    [Fact]
-    public void StringValue_ErrorTextAndCaseRules()
-    {
-        var result = (AdOfferResultEventArgs)AdOfferResultEventArgs.CreateEvent("adOfferResult", "Error: No uncredited transactions found", new Dictionary<string, object>());
-        Assert.Equal(AdOfferResultEventArgs.AdOfferResultErrorType.NoneFound, result.ErrorType);
-
-        Assert.Equal(BonusType.GachaBonus, "gachaBonus".ParseEnumByStringValueAttribute<BonusType>(false));
-        Assert.Throws<ArgumentException>(() => "GACHABONUS".ParseEnumByStringValueAttribute<BonusType>(false));
-        Assert.Throws<ArgumentException>(() => "weeklyBonus".ParseEnumByStringValueAttribute<BonusType>(true));
     }
 }

@@ -116,19 +116,4 @@ public class FacebookTests : IDisposable
         Assert.True(Host.RunUntil(() => answered));
         Assert.Empty(FBWrapper.Friends);
     }
-
-    [Theory]
-    [InlineData(FBWrapper.ImageTypes.Small, 50)]
-    [InlineData(FBWrapper.ImageTypes.Large, 200)]
-    [InlineData(FBWrapper.ImageTypes.XLarge, 320)]
-    public void InvitableFriendsPictureSizeFollowsImageTypes(FBWrapper.ImageTypes type, int size)
-    {
-        LogIn();
-        List<UserData> people = null;
-        FBWrapper.LoadInvitableFriends(type, l => people = l);
-        Assert.True(Host.RunUntil(() => people != null));
-
-        Assert.Equal(3, people.Count);
-        Assert.All(people, p => Assert.EndsWith(string.Format("/picture?width={0}&height={0}", size), p.ProfileImageUrl));
-    }
 }

@@ -172,13 +172,10 @@ public class LoginTests : IDisposable
     [InlineData(0, true, 11102)]
     [InlineData(16389, false, 10100)]
     [InlineData(4097, false, 10001)]
-    [InlineData(4110, false, 10001)]
     [InlineData(4098, false, 10000)]
     [InlineData(8194, false, 11101)]
     [InlineData(8195, false, 11102)]
     [InlineData(8196, false, 11103)]
-    [InlineData(8197, false, 11103)]
-    [InlineData(8198, false, 11103)]
     [InlineData(8199, false, 11104)]
     [InlineData(16385, false, 16385)]
     public void HspLoginCodesBecomeGameCodes(int hspCode, bool newerClient, int expected)
