@@ -5,6 +5,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using Facebook.Unity;
 using GameServer;
 using UnityEngine;
 
@@ -32,16 +33,21 @@ public static class Program
         { "link", a => SlotAuthManager.Instance.AccountLink(GlobalSlot.PELDERIX.AuthTypes.Facebook, a.Length > 1 && a[1] == "force") },
         { "logout", a => SlotAuthManager.Instance.Logout() },
         { "webview close", a => HSPUiLauncher.GetInstance().Close() },
+        { "certify", a => { HSPUtil.Certified = true; HSPUiLauncher.GetInstance().Close(); } },
+        { "decline", a => HSPUtil.AgreesToTerms = false },
+        { "cancel", a => { FB.CancelNextDialog = FB.IsLoggedIn; FB.CancelNextLogin = !FB.IsLoggedIn; } },
         { "friends", a => FBWrapper.LoadFriends(FBWrapper.ImageTypes.Normal, l => l.ForEach(f => Debug.Log("Friend " + f))) },
+        { "invitable", a => FBWrapper.LoadInvitableFriends(FBWrapper.ImageTypes.Normal, l => l.ForEach(f => Debug.Log("Invitable " + f))) },
         { "locale", a => FBWrapper.LoadUserLocale(c => Debug.Log("Locale " + FBWrapper.Locale)) },
         { "share", a => FBWrapper.FeedShare((FBWrapper.FeedTypes)Enum.Parse(typeof(FBWrapper.FeedTypes), a[1], true), c => Debug.Log("Share answered " + c)) },
         { "invite", a => FBWrapper.AppRequest(FBWrapper.AppRequestTypes.Invite, a.Skip(1).ToList(), c => Debug.Log("Invite answered " + c)) },
         { "gift", a => FBWrapper.AppRequest(FBWrapper.AppRequestTypes.SendGift, a.Skip(1).ToList(), c => Debug.Log("Gift answered " + c)) },
         { "spin", a => UnityEngine.Object.FindObjectOfType<SlotsGameManager>().Spin() },
         { "shop", a => PELDERIXPurchaseManager.Instance.LoadProducts(GlobalSlot.PELDERIX.PurchaseTypes.Shop, c => PELDERIXPurchaseManager.Instance.Shop.ShopProducts.ForEach(p => Debug.Log(string.Format("Shop {0}: {1} coins, {2}", p.ProductId, p.TotalCoin, p.PriceWithSymbol)))) },
-        { "buy", a => PELDERIXPurchaseManager.Instance.Purchase(a[1], GlobalSlot.PELDERIX.PurchaseTypes.Shop, c => Debug.Log("Purchase answered " + c)) },
+        { "buy", a => { if (PELDERIXPurchaseManager.Instance.GetStoreProduct(a[1]) == null) { Console.WriteLine("! no product " + a[1]); } else { PELDERIXPurchaseManager.Instance.Purchase(a[1], GlobalSlot.PELDERIX.PurchaseTypes.Shop, c => Debug.Log("Purchase answered " + c)); } } },
         { "freecharge", a => FreeChargeManager.Instance.OpenFreeChargeView() },
         { "video", a => AtomObject.Instance.FinishVideo() },
+        { "close", a => AtomObject.Instance.Close() },
         { "push", a => HSPUtilWrapper.SetEnablePushReception(a[1] == "on", c => Debug.Log("Push answered " + c)) },
         { "adpush", a => HSPUtilWrapper.SetEnableAdPushReception(a[1] == "on", c => Debug.Log("Ad push answered " + c)) },
         { "terms", a => HSPUtilWrapper.OpenUrlWithWebView(HSPUtilWrapper.GetUrl(HSPUtilWrapper.URLs.TermsOfUse)) },

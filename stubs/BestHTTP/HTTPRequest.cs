@@ -1,4 +1,4 @@
-// Stand-in for Best HTTP (Pro): HTTPRequest, handed on to HttpClient; the callback comes on a later frame.
+// Stand-in for Best HTTP (Pro): HTTPRequest, handed on to HttpClient; the callback comes on a later frame (Error with no network).
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -41,6 +41,11 @@ namespace BestHTTP
         public void Send()
         {
             State = HTTPRequestStates.Processing;
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                Finish(HTTPRequestStates.Error, null);
+                return;
+            }
             var message = new HttpRequestMessage(new HttpMethod(_method.ToString().ToUpperInvariant()), Uri);
             if (RawData != null)
             {
@@ -79,6 +84,11 @@ namespace BestHTTP
                     state = HTTPRequestStates.Error;
                 }
             }
+            Finish(state, response);
+        }
+
+        private void Finish(HTTPRequestStates state, HTTPResponse response)
+        {
             Host.Post(() =>
             {
                 State = state;

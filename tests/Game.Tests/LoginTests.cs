@@ -204,12 +204,14 @@ public class LoginTests : IDisposable
     [InlineData(4097, "ConnectionError", 10001, false)]
     [InlineData(4098, "TimeoutError", 10000, false)]
     [InlineData(16385, "LoginFailed", 16385, false)]
-    public void LoginFailuresOpenTheirPopup(int hspCode, string popup, int? expected, bool keepsLastLogin)
+    [InlineData(0, "LoginCancelled", 10100, true, PELDERIX.AuthTypes.Facebook)]
+    public void LoginFailuresOpenTheirPopup(int hspCode, string popup, int? expected, bool keepsLastLogin, PELDERIX.AuthTypes type = PELDERIX.AuthTypes.Guest)
     {
         SlotAuthManager.Instance.LastLoggedInType = PELDERIX.AuthTypes.Guest;
         HSPCore.AnswerNextLogin(hspCode);
+        FB.CancelNextLogin = type == PELDERIX.AuthTypes.Facebook;
         int? code = null;
-        SlotAuthManager.Instance.Login(PELDERIX.AuthTypes.Guest, c => code = c);
+        SlotAuthManager.Instance.Login(type, c => code = c);
         Assert.True(Host.RunUntil(() => PopupOpen));
         Assert.Null(code);
 
