@@ -37,6 +37,7 @@ public class LoginTests : IDisposable
         Host.Reset();
         Application.platform = RuntimePlatform.LinuxPlayer;
         UseAppType(Configuration.AppTypes.DrametorSlotsGlobal);
+        Configuration.ServerAddress = null;
         _server.Stop();
     }
 

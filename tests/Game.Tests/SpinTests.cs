@@ -21,6 +21,7 @@ public class SpinTests : IDisposable
         Host.Reset();
         _server = GameServerHost.Start();
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", _server.Url);
+        Configuration.ServerAddress = null;
         _onLog = (condition, stackTrace, type) => _log.Add(type + " " + condition);
         Application.logMessageReceived += _onLog;
         SlotData.window = new NET_SlotInfo_Window();
