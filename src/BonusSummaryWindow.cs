@@ -133,8 +133,20 @@ public class BonusSummaryWindow : BonusBaseWindow
     }
 
     /// <summary>
-    /// Unhooked on disable but hooked only on creation, so after a disable and re-enable the timer
-    /// no longer closes the window.
+    /// Hooked again when the window comes back, since OnDisable unhooked it; unhooked first, as a
+    /// timer made while the window was off is already hooked.
+    /// </summary>
+    void OnEnable()
+    {
+        if (_timer != null)
+        {
+            _timer.AnimationComplete -= OnTimerAnimationComplete;
+            _timer.AnimationComplete += OnTimerAnimationComplete;
+        }
+    }
+
+    /// <summary>
+    /// Unhooked on disable and hooked again by OnEnable, so a closed window raises no close signal.
     /// </summary>
     void OnDisable()
     {

@@ -86,8 +86,8 @@ public class JsonBackedClass
     }
 
     /// <summary>
-    /// A member whose key is absent keeps its current value, so a partial payload updates only the
-    /// keys it holds.
+    /// A member whose key is absent or null keeps its current value, so a partial payload updates
+    /// only the keys it holds.
     /// </summary>
     protected void SetValues( Dictionary< string, object > dict, bool init )
     {
@@ -108,7 +108,7 @@ public class JsonBackedClass
             string name = attrib.name;
             // Properties with no setter are skipped even during construction, since only fields
             // honour init.
-            if ( info.CanWrite && dict.ContainsKey(name) )
+            if ( info.CanWrite && dict.ContainsKey(name) && dict[name] != null )
             {
                 Assign( info, dict[name]);
             }
@@ -126,7 +126,7 @@ public class JsonBackedClass
             // still fill them.
             if (!info.IsInitOnly || init) // read-only members are only set during construction
 			{
-                if (dict.ContainsKey(name))
+                if (dict.ContainsKey(name) && dict[name] != null)
                 {
                     Assign(info, dict[name]);
                 }
@@ -226,7 +226,7 @@ public class JsonBackedClass
                     object valToAdd = null;
                     if ( tmpSuccess )
                     {
-                        valToAdd = GetAssignable(val.GetType(), valType, val, string.Format("{0}_key:{1}", name, key.ToString()), out tmpSuccess);
+                        valToAdd = GetAssignable(val == null ? null : val.GetType(), valType, val, string.Format("{0}_key:{1}", name, key.ToString()), out tmpSuccess);
                     }
                     if ( tmpSuccess )
                     {
@@ -275,12 +275,8 @@ public class JsonBackedClass
             bool tmpSuccess = false;
             foreach( object o in (value as IEnumerable) )
             {
-                if ( curType == null)
-                {
-                    // The element type is read from the first item only and reused for every later
-                    // item.
-                    curType = o.GetType();
-                }
+                // Each item is converted from its own type; a null item has none.
+                curType = o == null ? null : o.GetType();
                 // A failed conversion still adds null, so the list keeps one slot per JSON item.
                 object toAdd = GetAssignable( curType, addType, o, name, out tmpSuccess );
                 try
@@ -293,7 +289,7 @@ public class JsonBackedClass
                 }
                 if ( !tmpSuccess )
                 {
-                    Debug.LogWarning( string.Format("mismatched type for member {0} at {1}: {2}", name, curIdx, o.ToString()) );
+                    Debug.LogWarning( string.Format("mismatched type for member {0} at {1}: {2}", name, curIdx, o) );
                 }
                 curIdx++;
             }
@@ -376,9 +372,9 @@ public class JsonBackedClass
                         }
                         else
                         {
-                            // ChangeType uses the current culture, so a decimal string may parse
-                            // differently on other locales.
-                            casted = Convert.ChangeType( value, toType );
+                            // Read with the invariant culture, as JSON writes numbers, whatever the
+                            // device's locale.
+                            casted = Convert.ChangeType( value, toType, CultureInfo.InvariantCulture );
                         }
                         success = true;
                         return casted;
@@ -394,7 +390,7 @@ public class JsonBackedClass
                 {
                     // MiniJSON numbers come as long or double, so this narrows them to int, float
                     // and similar; overflow throws and falls through.
-                    object casted = Convert.ChangeType( value, toType );
+                    object casted = Convert.ChangeType( value, toType, CultureInfo.InvariantCulture );
                     success = true;
                     return casted;
                 }
@@ -404,7 +400,7 @@ public class JsonBackedClass
             }
         }
 
-        Debug.LogWarning( string.Format("mismatched type for member: {0} - type:{1}, value:{2}", name, value.GetType().ToString(), value.ToString()) );
+        Debug.LogWarning( string.Format("mismatched type for member: {0} - type:{1}, value:{2}", name, fromType, value) );
         return null;
     }
 
@@ -428,10 +424,7 @@ public class JsonBackedClass
         bool success = false;
         foreach (object o in values)
         {
-            if (curType == null)
-            {
-                curType = o.GetType();
-            }
+            curType = o == null ? null : o.GetType();
             object toAdd = GetAssignable(curType, elementType, o, name, out success);
             // Failed items stay at the element type's default, so indexes still line up with the
             // JSON array.
@@ -441,7 +434,7 @@ public class JsonBackedClass
             }
             else
             {
-                Debug.LogWarning(string.Format("mismatched type for member {0} at {1}: {2}", name, idx, o.ToString()));
+                Debug.LogWarning(string.Format("mismatched type for member {0} at {1}: {2}", name, idx, o));
             }
             idx++;
         }

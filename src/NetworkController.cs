@@ -232,8 +232,11 @@ public class NetworkController : MonoSingleton<NetworkController> {
             }
             string responseText = httpResponse.DataAsText;
             if (zipPacket == true && httpRequest.Uri.ToString().Contains("image.dorlelio.com") == false && httpRequest.Uri.ToString().Contains("api-gw.cloud.toast.com") == false) {
-                // unzip packet
-                responseText = System.Text.Encoding.UTF8.GetString(GZipDeflateUnZip(httpResponse.Data));
+                try { // unzip packet; a plain body, such as a gateway's error page, is kept as it came
+                    responseText = System.Text.Encoding.UTF8.GetString(GZipDeflateUnZip(httpResponse.Data));
+                } catch (Exception e) {
+                    SlotUtil.Log.Error("[OnResponse] Unzip error : " + httpRequest.Uri.AbsoluteUri + ", message : " + e.Message);
+                }
             }
 
             // Reaching here means a body arrived, so the request stops counting toward retries.

@@ -58,15 +58,19 @@ public class PELDERIXPurchaseManager
         HSPPurchaseWrapper.Purchase(productId, (int code) => {
 			if(code == PELDERIX.GENERAL_SUCCESS) {
 
-				// StoreProducts is indexed directly, so productId must have been loaded by
-				// LoadStoreProducts or this throws a KeyNotFoundException.
-				AdjustManager.trackPurchase(productId, StoreProducts[productId].CurrencyCode, StoreProducts[productId].Price);
+				// A product LoadStoreProducts did not load has no price to track, but is still
+				// delivered.
+				StoreProductDetails product = GetStoreProduct(productId);
+				if(product != null) {
+					AdjustManager.trackPurchase(productId, product.CurrencyCode, product.Price);
+				}
 				RequestPurchaseReward(type, callback);
 			}
 			else {
 				// Code 10100 gets no log or error popup, yet the callback still receives it.
 				if(code != 10100) {
-					SlotUtil.Log.Error("Failed to purchase item(" + code + ") - " + StoreProducts[productId].Title);
+					StoreProductDetails product = GetStoreProduct(productId);
+					SlotUtil.Log.Error("Failed to purchase item(" + code + ") - " + (product != null ? product.Title : productId));
 					MonoSingleton<PopupManager>.Instance.OpenSystemPopup(SystemPopupTypes.PurchaseError);
 				}
 				callback(code);

@@ -16,7 +16,9 @@ namespace SeldaDor
         }
 
         /// <summary>
-        /// Accepts the connection if any single cert in the chain matches a stored entry.
+        /// Accepts the connection only if the server's own cert, the first in the chain, matches a
+        /// stored entry; the certs after it are not checked against their signatures, so they prove
+        /// nothing.
         /// </summary>
         public bool IsValid(Uri targetUri, X509CertificateStructure[] certs)
         {
@@ -45,6 +47,7 @@ namespace SeldaDor
                 {
                     return true;
                 }
+                break;
             }
 
             Debug.Log("Local certificates are missing an Entry:\n" + NHNX509CertificateStore.Instance.ToString());

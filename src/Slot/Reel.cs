@@ -381,7 +381,7 @@ namespace Slot
 
             SetSymbolPosition(sym, index);
             if (even)
-                sym.Position -= new Vector3(0.0f, -0.5f * _reelHeight);
+                sym.Position -= IsVertical ? new Vector3(0.0f, 0.5f * _reelHeight) : new Vector3(0.5f * _reelWidth, 0.0f);
         }
 
         /// <summary>
@@ -417,9 +417,7 @@ namespace Slot
             }
             else
             {
-                // The horizontal width is one symbol less than the vertical height formula gives,
-                // because the +1 is missing here.
-                float width = _reelWidth * (_windowBottomOffset - _windowTopOffset);
+                float width = _reelWidth * (_windowBottomOffset - _windowTopOffset + 1);
                 _rect.x = _reelObject.transform.localPosition.x - (_windowBottomOffset + .5f) * _reelWidth;
                 _rect.y = _reelObject.transform.localPosition.y - .5f * _reelHeight;
                 _rect.width = width;

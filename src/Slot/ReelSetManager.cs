@@ -75,14 +75,15 @@ namespace Slot
         }
 
         /// <summary>
-        /// null selects the normal set; a different key marks every reel as changed.
+        /// null selects the normal set; a different key marks every reel as changed until
+        /// CompleteSwaps.
         /// </summary>
         public string Key
         {
             set
             {
                 var key = value != null ? value : NORMAL;
-                _allChanged = _activeSet != key;
+                _allChanged = _allChanged || _activeSet != key;
                 _activeSet = key;
             }
         }
@@ -199,7 +200,7 @@ namespace Slot
             {
                 foreach (var kvp in syms[i])
                 {
-                    if (_swaps == null || !_swaps[i].ContainsKey(kvp.Key) || _swaps[i][kvp.Key] != kvp.Value)
+                    if (_swaps == null || i >= _swaps.Count || !_swaps[i].ContainsKey(kvp.Key) || _swaps[i][kvp.Key] != kvp.Value)
                     {
                         _changed.Add(i);
                         break;
@@ -212,7 +213,7 @@ namespace Slot
         {
             var ret = ActiveSet.GetReelSet(id)[reelId].Clone() as string[];
 
-            if (_swaps != null)
+            if (_swaps != null && _swaps.Count != 0)
             {
                 for (int i = 0; i < ret.Length; i++)
                 {

@@ -37,8 +37,8 @@ namespace Slot
             _anticipationSpinDelay = anticipationSpinDelay;
             _spinSpeed = spinSpeed;
             
-            // The hitch always lasts 300 ms: 300 * 10,000 = 3,000,000 ticks.
-            _hitchDuration = new TimeSpan( 300 * TICKS_IN_MILLISECOND );
+            // For example, a 300 ms hitch is 300 * 10,000 = 3,000,000 ticks.
+            _hitchDuration = new TimeSpan( hitchDuration * TICKS_IN_MILLISECOND );
             _hitchDistance = hitchDistance;
             // Hitch shape over its 0..1 time. It rises from 0 to the full hitch distance at the
             // midpoint and falls back to 0, so the reel ends where it stopped.

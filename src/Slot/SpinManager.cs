@@ -74,7 +74,11 @@ namespace Slot
 		/// </summary>
 		public void StartSpinning( SpinType spinType )
 		{			
-			_currentSpinTrackingInfo.type               = spinType;
+			// CURRENT keeps the last spin type.
+			if ( spinType != SpinType.CURRENT )
+			{
+				_currentSpinTrackingInfo.type           = spinType;
+			}
 			_currentSpinTrackingInfo.reelStops          = null;
 			_currentSpinTrackingInfo.anticipationSpins  = null;
 			if ( _spinState == SpinState.STOPPED || _spinState == SpinState.ADJUST_SYMBOLS )
@@ -287,7 +291,7 @@ namespace Slot
 
 		private SpinCurve CurrentCurve( SpinType spinType, int reelNum )
 		{
-			// CURRENT is not remapped here, so it indexes row 4.
+			// CURRENT never gets here: StartSpinning and SpinTo keep the last type in its place.
 			int index = (int)spinType;
 			SpinCurve curve = _spinCurves[index, reelNum];
 			return curve;

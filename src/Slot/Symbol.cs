@@ -340,7 +340,7 @@ namespace Slot
 
 			_animHolder = anim;
 		    _animHolder.gameObject.transform.parent = transform;
-			_animHolder.transform.localPosition = anim.gameObject.transform.position;
+			_animHolder.transform.localPosition = new Vector3(0f, 0f, 0f);
 			_animHolder.transform.localScale = Vector3.one;
 			
 			PlayAnimations(_animHolder);
@@ -605,8 +605,9 @@ namespace Slot
 				return;
 			}
 
-			// The default backing goes back to Window; any other animator is only deactivated.
-			if (_animBacking.Equals(_defaultBacking))
+			// Any animator but the default goes back to Window; the default is only deactivated, as
+			// SetDefaultBacking takes it up again.
+			if (!_animBacking.Equals(_defaultBacking))
 			{
 				Window.ReturnAnimation(_animBacking);
 			}

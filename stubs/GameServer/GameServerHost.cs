@@ -24,7 +24,7 @@ namespace GameServer
 
         private readonly Dictionary<string, Func<Dictionary<string, object>, Dictionary<string, object>>> _routes =
             new Dictionary<string, Func<Dictionary<string, object>, Dictionary<string, object>>>();
-        private readonly Dictionary<string, Queue<KeyValuePair<int, string>>> _faults = new Dictionary<string, Queue<KeyValuePair<int, string>>>();
+        private readonly Dictionary<string, Queue<(int Status, string Body, bool Plain)>> _faults = new Dictionary<string, Queue<(int Status, string Body, bool Plain)>>();
         private readonly object _lock = new object();
         private WebApplication _app;
 
@@ -75,28 +75,28 @@ namespace GameServer
         }
 
         // The next request to url answers this status and body instead of its route; status 0 drops the connection.
-        // Each call covers one request.
-        public void FailNext(string url, int status, string body)
+        // Each call covers one request. plain: the body is never zipped, as a gateway's error page in front of the server.
+        public void FailNext(string url, int status, string body, bool plain = false)
         {
-            Enqueue(url, status, body);
+            Enqueue(url, status, body, plain);
         }
 
         // The next request to url gets no answer until the client gives up. Each call covers one request.
         public void HangNext(string url)
         {
-            Enqueue(url, Hang, null);
+            Enqueue(url, Hang, null, false);
         }
 
-        private void Enqueue(string url, int status, string body)
+        private void Enqueue(string url, int status, string body, bool plain)
         {
             lock (_lock)
             {
                 string key = url.Trim('/');
                 if (!_faults.ContainsKey(key))
                 {
-                    _faults[key] = new Queue<KeyValuePair<int, string>>();
+                    _faults[key] = new Queue<(int Status, string Body, bool Plain)>();
                 }
-                _faults[key].Enqueue(new KeyValuePair<int, string>(status, body));
+                _faults[key].Enqueue((status, body, plain));
             }
         }
 
@@ -119,11 +119,11 @@ namespace GameServer
             byte[] data = body.ToArray();
             bool zipped = data.Length > 0 && data[0] == 0x78;
 
-            KeyValuePair<int, string>? fault = null;
+            (int Status, string Body, bool Plain)? fault = null;
             Func<Dictionary<string, object>, Dictionary<string, object>> handler;
             lock (_lock)
             {
-                Queue<KeyValuePair<int, string>> faults;
+                Queue<(int Status, string Body, bool Plain)> faults;
                 if (_faults.TryGetValue(path, out faults) && faults.Count > 0)
                 {
                     fault = faults.Dequeue();
@@ -131,7 +131,7 @@ namespace GameServer
                 _routes.TryGetValue(path, out handler);
             }
 
-            if (fault.HasValue && fault.Value.Key == Hang)
+            if (fault.HasValue && fault.Value.Status == Hang)
             {
                 try
                 {
@@ -142,14 +142,14 @@ namespace GameServer
                 }
                 return;
             }
-            if (fault.HasValue && fault.Value.Key == 0)
+            if (fault.HasValue && fault.Value.Status == 0)
             {
                 context.Abort();
                 return;
             }
             if (fault.HasValue)
             {
-                await Reply(context, fault.Value.Key, fault.Value.Value ?? string.Empty, zipped);
+                await Reply(context, fault.Value.Status, fault.Value.Body ?? string.Empty, zipped && !fault.Value.Plain);
                 return;
             }
 

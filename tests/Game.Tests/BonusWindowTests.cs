@@ -122,6 +122,10 @@ public class BonusWindowTests : IDisposable
         Assert.True(window.GetComponentsInChildren<ToggleField>(true).SingleOrDefault().IsSet);
         Assert.True(Host.RunUntil(() => !window.gameObject.activeSelf, 3f));
         Assert.InRange(clock.Elapsed.TotalSeconds, 0.95, 2.5);
+
+        // Shown again, its timer closes it again.
+        window.Activate();
+        Assert.True(Host.RunUntil(() => !window.gameObject.activeSelf, 3f));
     }
 
     [Fact]

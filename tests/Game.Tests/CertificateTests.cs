@@ -69,11 +69,13 @@ public class CertificateTests
     }
 
     [Fact]
-    public void BouncyCastlesVerifier_AcceptsAChainHoldingAHeldCertificate()
+    public void BouncyCastlesVerifier_AcceptsAChainWhoseServerCertificateIsHeld()
     {
         Hold(_held);
 
-        Assert.True(new BouncyCastlesVerifier().IsValid(new Uri("https://127.0.0.1/"), new[] { Structure(_other), Structure(_held) }));
+        Assert.True(new BouncyCastlesVerifier().IsValid(new Uri("https://127.0.0.1/"), new[] { Structure(_held), Structure(_other) }));
+        // A held certificate sent after the server's own proves nothing.
+        Assert.False(new BouncyCastlesVerifier().IsValid(new Uri("https://127.0.0.1/"), new[] { Structure(_other), Structure(_held) }));
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -35,6 +36,9 @@ public class CoreTests
         [JsonName("mask")] public Slot.ReelMask Mask;
         [JsonName("tags")] public List<string> Tags;
         [JsonName("stops")] public int[] Stops;
+        [JsonName("totals")] public long[] Totals;
+        [JsonName("counts")] public List<int> Counts;
+        [JsonName("rate")] public float Rate;
     }
 
     [Fact]
@@ -66,6 +70,33 @@ public class CoreTests
         Assert.Equal(7L, sample.Id);
         Assert.Equal("hera", sample.Name);
         Assert.Equal(3, sample.Count);
+    }
+
+    [Fact]
+    public void JsonBackedClass_SkipsNullsConvertsEachItemAndReadsNumbersWhateverTheLocale()
+    {
+        CultureInfo device = CultureInfo.CurrentCulture;
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            var sample = new Sample(Parse("{\"name\":\"zeus\"}"));
+
+            sample.SetValues(Parse("{\"name\":null,\"tags\":[null,\"b\"],\"totals\":[1,2.0],\"counts\":[1,null,3],\"rate\":\"1.5\",\"count\":4}"));
+
+            Assert.Equal("zeus", sample.Name);
+            Assert.Equal(new[] { null, "b" }, sample.Tags);
+            Assert.Equal(new long[] { 1, 2 }, sample.Totals);
+            Assert.Equal(new[] { 1, 0, 3 }, sample.Counts);
+            Assert.Equal(1.5f, sample.Rate);
+            Assert.Equal(4, sample.Count);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = device;
+        }
     }
 
     [Fact]

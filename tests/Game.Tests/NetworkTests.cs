@@ -100,6 +100,11 @@ public class NetworkTests : IDisposable
         Assert.True(NetworkController.Instance.zipPacket);
         Assert.Equal(7, slotInfo.userData.userId);
         Assert.Equal(5, slotInfo.slot.window.standard.reelCount);
+
+        // A gateway's plain error page in front of the server still takes the error path.
+        _server.FailNext("getLobbyInfo", 502, "<html><body>502 Bad Gateway</body></html>", true);
+        Assert.Null(Send(new NET_GetLobbyInfo_C2S()));
+        Assert.NotNull(GameObject.Find("ServerError"));
     }
 
     [Fact]

@@ -130,7 +130,7 @@ public class ResultsFakerTests : IDisposable
 
         Assert.Equal(2, reel.Populate(2, false));
         Assert.Equal(new[] { "B", "C", "D" }, reel.GetSymbols());
-        reel.Populate(0, false);
+        Assert.Equal(0, reel.Populate(0, false));
         Assert.Equal(new[] { "E", "A", "B" }, reel.GetSymbols());
         reel.Populate(4, false);
         Assert.Equal(new[] { "D", "E", "A" }, reel.GetSymbols());

@@ -127,6 +127,21 @@ public class ShopTests : IDisposable
     }
 
     [Fact]
+    public void ProductMissingFromTheStoreTableIsStillRefusedOrDelivered()
+    {
+        HSPPayment.StoreProducts.RemoveAll(p => p.mProductId == "coins.2");
+        LogIn();
+        Assert.Null(Shop.GetStoreProduct("coins.2"));
+
+        Assert.Equal(PELDERIX.PAYMENT_LIB_ERROR, Buy("coins.2", PELDERIX.PurchaseTypes.Shop));
+        Assert.Contains(_log, l => l.Contains("Failed to purchase item(" + PELDERIX.PAYMENT_LIB_ERROR + ") - coins.2"));
+
+        HSPPayment.PayNextPurchase();
+        Assert.Equal(PELDERIX.NO_ERROR, Buy("coins.2", PELDERIX.PurchaseTypes.Shop));
+        Assert.Equal(1, _server.DeliveryCount);
+    }
+
+    [Fact]
     public void PurchaseWrapperMapsTheStoresCodes()
     {
         var cases = new Dictionary<int, int>

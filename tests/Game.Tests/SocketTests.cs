@@ -99,6 +99,32 @@ public class SocketTests : IDisposable
     }
 
     [Fact]
+    public void PageSocket_CloseDisconnectsAndDeletesItAtOnceSoANewOneOutlivesTheOld()
+    {
+        var calls = new List<string>();
+        Host.ExternalCall += (name, callArgs) =>
+        {
+            if (Array.IndexOf(callArgs, "/slots/closing") >= 0)
+            {
+                lock (calls)
+                {
+                    calls.Add(name);
+                }
+            }
+        };
+        var manager = new JsSocketManagerWrapper(new Uri("http://127.0.0.1:9/socket.io/"), true, TimeSpan.FromSeconds(5));
+        manager.GetSocket("/slots/closing");
+
+        manager.Close();
+        Assert.Equal(new[] { "CreateSocket", "Disconnect", "DeleteSocket" }, calls);
+
+        manager.GetSocket("/slots/closing");
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        Assert.Equal(new[] { "CreateSocket", "Disconnect", "DeleteSocket", "CreateSocket" }, calls);
+    }
+
+    [Fact]
     public void EventFactories_ReadTheServersPayloads()
     {
         Assert.Null(SpinResultEventArgs.CreateEvent("spinResult", "", Parse("{\"err\":\"no coins\"}")));

@@ -75,7 +75,7 @@ public class SpinTests : IDisposable
     [Fact]
     public void SpinCurveTimesDistancesHitchAndPauses()
     {
-        SpinCurve curve = new SpinCurve(2000, 300, 0, 1000, 20);
+        SpinCurve curve = new SpinCurve(2000, 300, 300, 1000, 20);
         SpinCurve.CurveAdjustment adjustment = new SpinCurve.CurveAdjustment();
         int additional = 0;
         Assert.Equal(2800, curve.Duration(adjustment, true, ref additional));
@@ -146,6 +146,12 @@ public class SpinTests : IDisposable
 
         RunUntilStopped(manager, ref window, 2);
         Assert.Equal(new[] { "J", "WILD" }, window.Select(w => w[1].SymbolType));
+
+        // Started with CURRENT, the next spin takes the last spin type's curves.
+        manager.StartSpinning(SpinManager.SpinType.CURRENT);
+        manager.SpinTo(SpinManager.SpinType.CURRENT, new[] { 2, 3 }, new bool[2]);
+        RunUntilStopped(manager, ref window, 2);
+        Assert.Equal(new[] { "Q", "J" }, window.Select(w => w[1].SymbolType));
     }
 
     [Fact]
@@ -188,6 +194,7 @@ public class SpinTests : IDisposable
         ReelSetManager manager = new ReelSetManager();
 
         manager.Key = "freespin";
+        manager.Key = "freespin";
         Assert.Equal("WILD", manager.GetReelSet(0)[0][0]);
         Assert.Equal(new[] { 0, 1 }, manager.GetChangedReels(new Dictionary<int, int>()).Keys.OrderBy(k => k));
         manager.Key = null;
@@ -207,6 +214,58 @@ public class SpinTests : IDisposable
         Assert.Equal(new[] { 0 }, manager.GetChangedReels(new Dictionary<int, int>()).Keys);
         Assert.Equal("WILD", manager.GetReelSet(0)[0][0]);
         Assert.Equal("A", SlotData.symbol.reelSets.normal[0].reelStrips[0].symbols[0]);
+        manager.CompleteSwaps();
+
+        // No swaps at all: the strips come back as they are, and swaps given after that change their reels.
+        manager.Swaps = new List<Dictionary<string, string>>();
+        Assert.Equal("Q", manager.GetChangedReels(new Dictionary<int, int> { { 0, 1 } })[0][0]);
+        manager.CompleteSwaps();
+        manager.Swaps = new List<Dictionary<string, string>> { new Dictionary<string, string> { { "Q", "ZEUS" } }, new Dictionary<string, string>() };
+        Dictionary<int, string[]> swapped = manager.GetChangedReels(new Dictionary<int, int> { { 0, 1 } });
+        Assert.Equal(new[] { 0 }, swapped.Keys);
+        Assert.Equal("ZEUS", swapped[0][0]);
+    }
+
+    [Fact]
+    public void SymbolHoldsItsFrontInPlaceAndKeepsOnlyItsDefaultBacking()
+    {
+        Window window = new GameObject("Window").AddComponent<Window>();
+        Symbol symbol = new GameObject("Symbol").AddComponent<Symbol>();
+        symbol.Initialize(window);
+        symbol.Position = new Vector3(4f, 2f, 0f);
+        Animator front = new GameObject("front").AddComponent<Animator>();
+        front.transform.position = new Vector3(1f, 0f, 0f);
+
+        symbol.SetFront(front);
+        Assert.Equal(symbol.Position, front.transform.position);
+
+        Animator backing = new GameObject("backing").AddComponent<Animator>();
+        Animator other = new GameObject("other").AddComponent<Animator>();
+        Sprite plain = Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
+        symbol.SetDefaultBacking(backing);
+        symbol.SetBacking(plain);
+        symbol.SetBacking(other);
+        symbol.SetBacking(plain);
+        Assert.Same(symbol.transform, backing.transform.parent);
+        Assert.Same(window.transform, other.transform.parent);
+        symbol.SetDefaultBacking();
+        Assert.True(backing.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void EvenUnifiedSymbolSitsHalfASymbolFurtherAlongTheReel()
+    {
+        foreach (int orientation in new[] { 0, 1 })
+        {
+            Reel reel = new Reel(null, 0);
+            reel.SetCMSData(Strip, orientation, 1f, 1f, 0, 2, 1, 1);
+            Symbol[] symbols = MakeSymbols(2);
+
+            reel.AddUnifiedSymbol(symbols[0], 0, false);
+            reel.AddUnifiedSymbol(symbols[1], 0, true);
+
+            Assert.Equal(symbols[0].Position - (orientation == 0 ? new Vector3(0f, 0.5f, 0f) : new Vector3(0.5f, 0f, 0f)), symbols[1].Position);
+        }
     }
 
     [Fact]
@@ -247,8 +306,9 @@ public class SpinTests : IDisposable
     private static SpinManager MakeSpinManager(int spinTime, out Symbol[][] window)
     {
         SpinManager manager = new SpinManager();
-        SpinCurve[,] curves = new SpinCurve[5, 2];
-        for (int type = 0; type < 5; type++)
+        // One row a spin type; CURRENT has none of its own.
+        SpinCurve[,] curves = new SpinCurve[(int)SpinManager.SpinType.CURRENT, 2];
+        for (int type = 0; type < curves.GetLength(0); type++)
         {
             for (int i = 0; i < 2; i++)
             {

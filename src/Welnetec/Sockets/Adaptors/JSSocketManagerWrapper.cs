@@ -64,7 +64,14 @@ namespace Welnetec.Sockets.Adaptors
 
         public void Close()
         {
-            // Only drops wrappers; page sockets are removed when finalizers call DeleteSocket.
+            // Page sockets are disconnected and deleted now, not by a finalizer that could run after
+            // a new socket of the same namespace was made.
+            foreach (JSSocketWrapper socket in _sockets.Values)
+            {
+                socket.Disconnect();
+                GC.SuppressFinalize(socket);
+                UnityEngine.Application.ExternalCall("DeleteSocket", socket.Namespace);
+            }
             _sockets.Clear();
             _wrappedSocket = null;
         }
@@ -73,6 +80,8 @@ namespace Welnetec.Sockets.Adaptors
         {
             if (_sockets.ContainsKey(namespaceEndpointName))
             {
+                GC.SuppressFinalize(_sockets[namespaceEndpointName]);
+                UnityEngine.Application.ExternalCall("DeleteSocket", namespaceEndpointName);
                 _sockets.Remove(namespaceEndpointName);
             }
         }
@@ -115,7 +124,8 @@ namespace Welnetec.Sockets.Adaptors
         }
 
         /// <summary>
-        /// Runs on the finalizer thread at an unknown time after the wrapper is dropped.
+        /// Runs on the finalizer thread at an unknown time after the wrapper is dropped, unless the
+        /// manager deleted its page socket already.
         /// </summary>
         ~JSSocketWrapper()
         {

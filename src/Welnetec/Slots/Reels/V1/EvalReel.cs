@@ -213,8 +213,8 @@ namespace Welnetec.Slots.Reels.V1
                 Symbols.AddLast(symbolId);
             }
 
-            // This sum is not passed through AdjustReelStop again.
-            return FirstVisibleStop + Data.HomeSegment;
+            // Wrapped again, so a stop below HomeSegment comes back as itself.
+            return ReelStopExtentions.AdjustReelStop(FirstVisibleStop, Data.HomeSegment, CurrentReelStrip);
         }
 
         protected int PopulateTumble()
