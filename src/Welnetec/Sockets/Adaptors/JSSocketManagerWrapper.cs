@@ -69,8 +69,7 @@ namespace Welnetec.Sockets.Adaptors
             foreach (JSSocketWrapper socket in _sockets.Values)
             {
                 socket.Disconnect();
-                GC.SuppressFinalize(socket);
-                UnityEngine.Application.ExternalCall("DeleteSocket", socket.Namespace);
+                socket.Delete();
             }
             _sockets.Clear();
             _wrappedSocket = null;
@@ -80,8 +79,7 @@ namespace Welnetec.Sockets.Adaptors
         {
             if (_sockets.ContainsKey(namespaceEndpointName))
             {
-                GC.SuppressFinalize(_sockets[namespaceEndpointName]);
-                UnityEngine.Application.ExternalCall("DeleteSocket", namespaceEndpointName);
+                _sockets[namespaceEndpointName].Delete();
                 _sockets.Remove(namespaceEndpointName);
             }
         }
@@ -130,6 +128,16 @@ namespace Welnetec.Sockets.Adaptors
         ~JSSocketWrapper()
         {
             UnityEngine.Application.ExternalCall("DeleteSocket", Namespace );
+        }
+
+        /// <summary>
+        /// Deletes the page socket now; the finalizer then no longer runs, so it cannot delete a
+        /// newer socket of the same namespace.
+        /// </summary>
+        internal void Delete()
+        {
+            UnityEngine.Application.ExternalCall("DeleteSocket", Namespace);
+            GC.SuppressFinalize(this);
         }
 
         public string Namespace
