@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using DG.Tweening;
-using Spin = Slot.SpinCurve.CurveAdjustment;
 
 namespace Slot
 {
@@ -67,7 +66,7 @@ namespace Slot
 
         private long _startingReelStopPosition;
         private long _distanceMovedSoFar;
-        private Spin _curveAdjustment;
+        private SpinCurve.CurveAdjustment _curveAdjustment;
         private int? _lastCMSReelStop;
 
         private SpinCurve _spinCurve;
@@ -160,8 +159,7 @@ namespace Slot
             _curveAdjustment.Reset();
 
             int ignored = 0;
-            DateTime endTime = _startTime.AddMilliseconds(_spinCurve.Duration(_curveAdjustment, false, ref ignored));
-            _endTime = endTime;
+            _endTime = _startTime.AddMilliseconds(_spinCurve.Duration(_curveAdjustment, false, ref ignored));
             return _endTime.Ticks - TimeToCycleWindow(_endTime);
         }
 
@@ -220,12 +218,10 @@ namespace Slot
 
             int duration = _spinCurve.Duration(_curveAdjustment, _isAnticipationSpin, ref additionalTime) + fudgeFactor;
 
-            DateTime newEndTime = _startTime.AddMilliseconds(duration);
-
             // We want a minimum of .3 seconds to spin to look decent.
             int minimunTime = 300;
 
-            _endTime = newEndTime;
+            _endTime = _startTime.AddMilliseconds(duration);
             if (_endTime < adjustmentTime.AddMilliseconds(minimunTime))
             { _endTime = adjustmentTime.AddMilliseconds(minimunTime); }
 
@@ -252,36 +248,31 @@ namespace Slot
             // we should never get into this state
             if (!_isComplete)
             {
-                bool flag = false;
-                int flagIdx = 0;
+                bool isSpinDataMissing = false;
 
                 if (_spinCurve == null)
                 {
-                    flag = true;
-                    flagIdx = 1;
+                    isSpinDataMissing = true;
                 }                
                 if (SlotData.window == null)
                 {
-                    flag = true;
-                    flagIdx = 2;
+                    isSpinDataMissing = true;
                 }
                 else if (SlotData.window.spinTiming == null)
                 {
-                    flag = true;
-                    flagIdx = 3;
+                    isSpinDataMissing = true;
                 }
                 else if (SlotData.window.spinTiming.endHitch == null)
                 {
-                    flag = true;
-                    flagIdx = 4;
+                    isSpinDataMissing = true;
                 }
 
                 // Missing curve or timing data opens an error popup that goes back to the intro
                 // scene; the update still carries on this frame.
-                if (flag)
+                if (isSpinDataMissing)
                 {
                     MonoSingleton<PopupManager>.Instance.OpenSystemErrorPopup(
-                        2,
+                        ErrorCode.COMMON_UNKNOWN,
                         (int idx) =>
                         {
                             MonoSingleton<SlotSceneManager>.Instance.LoadScene(PELDERIXSceneType.Intro);
@@ -307,10 +298,10 @@ namespace Slot
                     // do not play a hitch if there is no hitch data
                     if (SlotData.window.spinTiming.endHitch.y > 0f)
                     {
-                        Vector3 vector = Vector3.zero;
-                        vector.y += SlotData.window.spinTiming.endHitch.y;
+                        Vector3 punch = Vector3.zero;
+                        punch.y += SlotData.window.spinTiming.endHitch.y;
                         _reelObject.transform.DOPunchPosition(
-                            vector, 
+                            punch, 
                             SlotData.window.spinTiming.endHitch.duration, 
                             SlotData.window.spinTiming.endHitch.vibrato, 
                             SlotData.window.spinTiming.endHitch.elasticity
@@ -329,8 +320,8 @@ namespace Slot
             {
                 if (_spinCurve != null && _spinCurve.Hitching(time, _endTime))
                 {
-                    long finalDist = _spinCurve.HitchDistance(_isAnticipationSpin, _startTime, time, _endTime, _curveAdjustment);
-                    CurrentReelStopPosition = RelativePositionToWrappedPosition(_startingReelStopPosition + _curveAdjustment.FinalDistance + finalDist);
+                    long hitchDistance = _spinCurve.HitchDistance(_isAnticipationSpin, _startTime, time, _endTime, _curveAdjustment);
+                    CurrentReelStopPosition = RelativePositionToWrappedPosition(_startingReelStopPosition + _curveAdjustment.FinalDistance + hitchDistance);
                 }
                 else
                 {
@@ -343,7 +334,7 @@ namespace Slot
                 }
             }
 
-            int shiftCount = UpdateSymbols(ref reelSymbols);
+            UpdateSymbols(ref reelSymbols);
 
             if (raiseFinishSpinningEvent && SpinComplete != null)
             { SpinComplete(this, new ReelSpinCompleteEventArgs(GetResult(reelSymbols))); }
@@ -360,10 +351,10 @@ namespace Slot
                 reelSymbols[i].transform.parent = _reelObject.transform;
                 reelSymbols[i].transform.localPosition = Vector3.zero;
 
-                int j = RelativePositionToWrappedIndex(CurrentReelStopPosition + IntToTime(TopOfWindow + i));
+                int stripIndex = RelativePositionToWrappedIndex(CurrentReelStopPosition + IntToTime(TopOfWindow + i));
                 reelSymbols[i].Height = _reelHeight;
                 reelSymbols[i].Width = _reelWidth;
-                reelSymbols[i].SymbolType = _reelStripSymbolNames[j];
+                reelSymbols[i].SymbolType = _reelStripSymbolNames[stripIndex];
             }
         }
 
@@ -506,7 +497,7 @@ namespace Slot
 
         public string GetCurrentSymbolAtIndex(int i)
         {
-            return _reelStripSymbolNames[i]; ;
+            return _reelStripSymbolNames[i];
         }
 
         /// <summary>
@@ -582,7 +573,7 @@ namespace Slot
         { return i > 0 || i % TICKS_PER_SECOND == 0 ? (int)(i / TICKS_PER_SECOND) : (int)(i / TICKS_PER_SECOND) - 1; }
 
         protected static float TimeToFloat(long i)
-        { return (float)(i / 10000000.0); }
+        { return (float)(i / (double)TICKS_PER_SECOND); }
 
         /// <summary>
         /// Symbols still to travel before desiredStopTime; when the curve has already passed that

@@ -57,7 +57,6 @@ namespace Slot
 
             for (int i = 0; i < reelSet.reelStrips.Count; i++)
             {
-                dataStrip[i] = new string[reelSet.reelStrips[i].symbols.Count];
                 dataStrip[i] = reelSet.reelStrips[i].symbols.ToArray();
             }
 

@@ -94,29 +94,29 @@ namespace Slot
         /// </summary>
         public string[][] GetReelSet(int id)
         {
-            var ret = ActiveSet.GetReelSet(id);
+            var reelSet = ActiveSet.GetReelSet(id);
 
-            var items = new string[ret.Length][];
-            for (int i = 0; i < ret.Length; i++)
+            var strips = new string[reelSet.Length][];
+            for (int i = 0; i < reelSet.Length; i++)
             {
-                items[i] = ret[i].Clone() as string[];
+                strips[i] = reelSet[i].Clone() as string[];
             }
 
             if (_swaps != null && _swaps.Count != 0)
             {
-                for (int i = 0; i < items.Length; i++)
+                for (int i = 0; i < strips.Length; i++)
                 {
-                    for (int j = 0; j < items[i].Length; j++)
+                    for (int j = 0; j < strips[i].Length; j++)
                     {
-                        if (_swaps[i].ContainsKey(items[i][j]))
+                        if (_swaps[i].ContainsKey(strips[i][j]))
                         {
-                            items[i][j] = _swaps[i][items[i][j]];
+                            strips[i][j] = _swaps[i][strips[i][j]];
                         }
                     }
                 }
             }
 
-            return items;
+            return strips;
         }
 
         /// <summary>
@@ -194,11 +194,11 @@ namespace Slot
         /// Marks a reel as changed when any of its new swaps is missing or different; swaps that
         /// were removed are not noticed.
         /// </summary>
-        protected void CheckSwapChanges(List<Dictionary<string, string>> syms)
+        protected void CheckSwapChanges(List<Dictionary<string, string>> newSwaps)
         {
-            for (int i = 0; i < syms.Count; i++)
+            for (int i = 0; i < newSwaps.Count; i++)
             {
-                foreach (var kvp in syms[i])
+                foreach (var kvp in newSwaps[i])
                 {
                     if (_swaps == null || i >= _swaps.Count || !_swaps[i].ContainsKey(kvp.Key) || _swaps[i][kvp.Key] != kvp.Value)
                     {

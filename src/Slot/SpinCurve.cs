@@ -120,8 +120,7 @@ namespace Slot
             long ticksSinceStart = ( current - start ).Ticks - CalculatePauseTicks( current, adjustment );
             // Linear in unpaused time. With _spinSpeed 0.001, one second (10,000,000 ticks) gives
             // -10,000.
-            long distance        = (long)( ticksSinceStart * ( _spinSpeed * -1.0 ) );
-            return distance;
+            return (long)( ticksSinceStart * ( _spinSpeed * -1.0 ) );
         }
 
         public long HitchDistance( bool anticipationSpin, DateTime start, DateTime current, DateTime end, CurveAdjustment adjustment )
@@ -132,8 +131,7 @@ namespace Slot
             float curveTime = hitchTime / (float)_hitchDuration.Ticks;
             // At 150 ms after the stop, curveTime is 0.5 and the offset is the full
             // _hitchDistance.
-            long val = (long)( _hitchDistance * _hitchCurve.Evaluate( curveTime ) );
-            return val;
+            return (long)( _hitchDistance * _hitchCurve.Evaluate( curveTime ) );
         }
         
         public bool Hitching( DateTime current, DateTime end )

@@ -292,9 +292,7 @@ namespace Slot
 		private SpinCurve CurrentCurve( SpinType spinType, int reelNum )
 		{
 			// CURRENT never gets here: StartSpinning and SpinTo keep the last type in its place.
-			int index = (int)spinType;
-			SpinCurve curve = _spinCurves[index, reelNum];
-			return curve;
+			return _spinCurves[(int)spinType, reelNum];
 		}
 	}
 }

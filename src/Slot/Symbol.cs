@@ -212,15 +212,15 @@ namespace Slot
 		{
 			Window = window;
 		    // Children take the window's layer so the same cameras render them.
-		    base.gameObject.layer = window.gameObject.layer;
+		    gameObject.layer = window.gameObject.layer;
 			_spriteHolder = new GameObject("symbol_front").AddComponent<SpriteRenderer>();
-			_spriteHolder.gameObject.gameObject.layer = base.gameObject.layer;
+			_spriteHolder.gameObject.layer = gameObject.layer;
 			_spriteHolder.gameObject.transform.parent = transform;
 			_spriteHolder.transform.localPosition = new Vector3(0f, 0f, 0f);
 			_spriteHolder.transform.localScale = Vector3.one;
 
 		    _spriteBacking = new GameObject("symbol_backing").AddComponent<SpriteRenderer>();
-			_spriteBacking.gameObject.layer = base.gameObject.layer;
+			_spriteBacking.gameObject.layer = gameObject.layer;
 			_spriteBacking.transform.parent = transform;
 			// The backing sits 1 unit further along z than the front.
 			_spriteBacking.transform.localPosition = new Vector3(0f, 0f, 1f);
@@ -364,11 +364,11 @@ namespace Slot
 			frontPosition.z = 0;
 			if (sprite.bounds.size.y > Height)
 			{
-				frontPosition.z -= Symbol.Z_OFFSET_TALL;
+				frontPosition.z -= Z_OFFSET_TALL;
 			}
 			if (sprite.bounds.size.x > Width)
 			{
-				frontPosition.z -= 1;
+				frontPosition.z -= Z_OFFSET_WIDE;
 			}
 			_spriteHolder.transform.localPosition = frontPosition;
 		}
@@ -435,11 +435,11 @@ namespace Slot
 		{
 			// Example: "A_2" gives "A_", with the underscore included. A type with no underscore,
 			// or with one only at index 0, gives the empty string. _symbolType must not be null.
-			int clumpIndex = _symbolType.IndexOf('_');
+			int separatorIndex = _symbolType.IndexOf('_');
 
-			if (clumpIndex > 0)
+			if (separatorIndex > 0)
 			{
-				return SymbolType.Substring(0, clumpIndex+1);
+				return SymbolType.Substring(0, separatorIndex+1);
 			}
 
 			return string.Empty;
@@ -452,11 +452,11 @@ namespace Slot
 		public int ClumpIndex()
 		{
 			// Example: "A_2" gives 2, while "A_x" or "A2" gives -1.
-			int clumpIndex = _symbolType.IndexOf('_');
+			int separatorIndex = _symbolType.IndexOf('_');
 
-			if (clumpIndex > 0)
+			if (separatorIndex > 0)
 			{
-				string clumpVisual = SymbolType.Substring(clumpIndex+1);
+				string clumpVisual = SymbolType.Substring(separatorIndex+1);
 				int retVal = -1;
 				if (int.TryParse(clumpVisual, out retVal))
 				{
@@ -643,7 +643,7 @@ namespace Slot
 			{
 				// IDLE is applied to the current visuals before the type swap. TransitionType is
 				// then cleared so this runs only once.
-				Animation = Symbol.AnimationType.IDLE;
+				Animation = AnimationType.IDLE;
 				SymbolType = TransitionType;
 				TransitionType = string.Empty;
 			}

@@ -28,10 +28,10 @@ namespace Slot
 		{
 			// Positions are relative to the reel's top offset, so offset 1 and position 3 read
 			// index 2. Anything outside the array gives Vector3.zero.
-			int topOffset = position-_topOffsets[reelId];
-			if(topOffset < 0 || topOffset >= _positions[reelId].Length)
+			int index = position-_topOffsets[reelId];
+			if(index < 0 || index >= _positions[reelId].Length)
 				return Vector3.zero;
-			return _positions[reelId][topOffset];
+			return _positions[reelId][index];
 		}
 		
 		public int Length
