@@ -29,11 +29,10 @@ namespace SeldaDor
                 return false;
             }
 
-            byte[] encoded = null;
             StringBuilder builder = new StringBuilder();
             foreach (X509CertificateStructure cert in certs)
             {
-                encoded = cert.GetEncoded();
+                byte[] encoded = cert.GetEncoded();
                 // Hex-encodes the DER bytes in uppercase to match the raw cert data strings held
                 // in the store.
                 for (int i = 0; i < encoded.Length; i++)

@@ -109,36 +109,36 @@ namespace Welnetec.Sockets.Adaptors
             get { return _socket; }
         }
 
-        public void On(SocketPacketType type, SocketCallback namespaceConnectCallback)
+        public void On(SocketPacketType type, SocketCallback callback)
         {
             // Drops events raised for other sockets that share this callback.
-            SocketIOCallback wrappedSocketCalback = (Socket socket, Packet packet, object[] args) =>
+            SocketIOCallback wrappedSocketCallback = (Socket socket, Packet packet, object[] args) =>
                 {
                     if (socket != _socket)
                     {
                         return;
                     }
                     IPacketWrapper wrappedPacket = new BestHttpPacketWrapper(packet);
-                    namespaceConnectCallback(this, wrappedPacket, args);
+                    callback(this, wrappedPacket, args);
                 };
 
             // The cast relies on SocketPacketType using the same numbers as SocketIOEventTypes.
-            _socket.On((SocketIOEventTypes)type, wrappedSocketCalback);
+            _socket.On((SocketIOEventTypes)type, wrappedSocketCallback);
         }
 
-        public void On(string eventName, SocketCallback namespaceConnectCallback)
+        public void On(string eventName, SocketCallback callback)
         {
-            SocketIOCallback wrappedSocketCalback = (Socket socket, Packet packet, object[] args) =>
+            SocketIOCallback wrappedSocketCallback = (Socket socket, Packet packet, object[] args) =>
             {
                 if (socket != _socket)
                 {
                     return;
                 }
                 IPacketWrapper wrappedPacket = new BestHttpPacketWrapper(packet);
-                namespaceConnectCallback(this, wrappedPacket, args);
+                callback(this, wrappedPacket, args);
             };
 
-            _socket.On(eventName, wrappedSocketCalback);
+            _socket.On(eventName, wrappedSocketCallback);
         }
 
         public void Off()

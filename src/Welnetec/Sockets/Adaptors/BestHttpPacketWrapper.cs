@@ -32,7 +32,7 @@ namespace Welnetec.Sockets.Adaptors
             {
                 // The cast relies on EnginePacketType using the same numbers as BestHTTP's
                 // TransportEvent.
-                return (EnginePacketType)((_packet == null) ? -1 : (int)_packet.TransportEvent);
+                return (_packet == null) ? EnginePacketType.Unknown : (EnginePacketType)_packet.TransportEvent;
             }
         }
 
@@ -47,7 +47,7 @@ namespace Welnetec.Sockets.Adaptors
             {
                 // The cast relies on SocketPacketType using the same numbers as BestHTTP's
                 // SocketIOEvent.
-                return (SocketPacketType)((_packet == null) ? -1 : (int)_packet.SocketIOEvent);
+                return (_packet == null) ? SocketPacketType.Unknown : (SocketPacketType)_packet.SocketIOEvent;
             }
         }
 

@@ -29,7 +29,7 @@ namespace Welnetec.Sockets.Adaptors
             // Reuses an existing receiver and points it at the newest manager, so the last manager
             // made gets all messages.
             _receiver = receiverGameObject.GetComponent<JSSocketReceiver>() ?? receiverGameObject.AddComponent<JSSocketReceiver>();
-            _receiver.SocketManger = this;
+            _receiver.SocketManager = this;
         }
 
         public bool TimedOut
@@ -87,7 +87,7 @@ namespace Welnetec.Sockets.Adaptors
 
     public class JSSocketReceiver : UnityEngine.MonoBehaviour
     {
-        public JsSocketManagerWrapper SocketManger;
+        public JsSocketManagerWrapper SocketManager;
 
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace Welnetec.Sockets.Adaptors
 
             // An unknown namespace makes a new socket here, so messages create page sockets on
             // demand.
-            JSSocketWrapper socket = SocketManger.GetSocket(packet.Namespace) as JSSocketWrapper;
+            JSSocketWrapper socket = SocketManager.GetSocket(packet.Namespace) as JSSocketWrapper;
             if (socket != null)
             {
                 socket.HandleJSSocketEvent(packet);

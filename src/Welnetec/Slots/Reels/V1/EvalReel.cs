@@ -121,9 +121,9 @@ namespace Welnetec.Slots.Reels.V1
         /// </summary>
         public void SetSymbolSubstitutions(Dictionary<string, string> symbolSubstitutions)
         {
-            foreach (var symbolSubstituion in symbolSubstitutions)
+            foreach (var symbolSubstitution in symbolSubstitutions)
             {
-                SetSymbolSubstitution(symbolSubstituion.Key, symbolSubstituion.Value);
+                SetSymbolSubstitution(symbolSubstitution.Key, symbolSubstitution.Value);
             }
         }
 
