@@ -2,6 +2,7 @@ using System;
 using SlotUtil;
 using NE.Slot;
 using UnityEngine;
+using PELDERIX = GlobalSlot.PELDERIX;
 
 public class FreeChargeManager : MonoBehaviour
 {
@@ -72,7 +73,7 @@ public class FreeChargeManager : MonoBehaviour
     /// </summary>
     private void OnCheckPermission(int resultCode)
     {
-        if (resultCode == 0)
+        if (resultCode == PELDERIX.NO_ERROR)
         {
             // AtomObject is initialized once per manager instance, before the first startCPI call.
             if (isInitialized == false)

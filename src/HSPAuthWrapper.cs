@@ -219,11 +219,11 @@ public class HSPAuthWrapper
 		public void OnIdpIDMap(HSPResult result, long prevMemberNo)
 		{
             if(result.IsSuccess()) {
-				_callback(0);
+				_callback(PELDERIX.NO_ERROR);
 			}
-			else if (result.GetCode() == 1310829)
+			else if (result.GetCode() == PlatformCommon.Code.HSP_ALREADY_MAPPED_ACCOUNT)
 			{
-				_callback(11100, prevMemberNo);
+				_callback(PELDERIX.ALREADY_MAPPED_WITH_OTHERS_ACCOUNT, prevMemberNo);
 			}
 			else {
 				_callback(result.GetCode());
@@ -291,42 +291,42 @@ public class HSPAuthWrapper
 		if (result.IsSuccess()) 
 		{
 			if(HSPCore.GetInstance().GetServiceProperties().GetLaunchingState() == HSPServiceProperties.HSPLaunchingState.HSP_LAUNCHINGSTATE_CLIENT_LATESET_VERSION_EXIST) {
-				callback(11102);
+				callback(PELDERIX.UPDATE_CHECKED_ERROR);
 			}
 			else {
 				callback(PELDERIX.GENERAL_SUCCESS);
 			}
 		}
-		else if (result.GetCode() == 16389)
+		else if (result.GetCode() == PlatformCommon.Code.HSP_USER_CANCELLED)
 		{
 			// This code becomes 10100, which the purchase flow treats as a quiet cancel.
-			callback(10100);
+			callback(PELDERIX.LOGIN_CANCELLED_ERROR);
 		}
-		else if (result.GetCode() == 4097 || result.GetCode() == 4110)
+		else if (result.GetCode() == PlatformCommon.Code.HSP_CONNECTION_FAIL || result.GetCode() == PlatformCommon.Code.HSP_LAUNCHING_CONNECTION_FAIL)
 		{
-			callback(10001);
+			callback(PELDERIX.NETWORK_ERROR);
 		}
-		else if (result.GetCode() == 4098)
+		else if (result.GetCode() == PlatformCommon.Code.HSP_TIMEOUT)
 		{
-			callback(10000);
+			callback(PELDERIX.TIMEOUT_ERROR);
 		}
-		else if (result.GetCode() == 8194)
+		else if (result.GetCode() == PlatformCommon.Code.HSP_GAME_UPDATE_REQUIRED)
 		{
-			callback(11101);
+			callback(PELDERIX.VERSION_UP_REQUIRED);
 		}
-		else if (result.GetCode() == 8195)
+		else if (result.GetCode() == PlatformCommon.Code.HSP_GAME_UPDATE_RECOMMENDED)
 		{
-			callback(11102);
+			callback(PELDERIX.UPDATE_CHECKED_ERROR);
 		}
-		else if (result.GetCode() == 8196 ||
-			result.GetCode() == 8197 ||
-			result.GetCode() == 8198)
+		else if (result.GetCode() == PlatformCommon.Code.HSP_DRAMETOR_INSPECTION ||
+			result.GetCode() == PlatformCommon.Code.HSP_GAME_INSPECTION ||
+			result.GetCode() == PlatformCommon.Code.HSP_PLATFORM_INSPECTION)
 		{
-			callback(11103);
+			callback(PELDERIX.MAINTENANCE_ERROR);
 		}
-		else if (result.GetCode() == 8199)
+		else if (result.GetCode() == PlatformCommon.Code.HSP_NOT_ALLOWED_USER)
 		{
-			callback(11104);
+			callback(PELDERIX.NO_SERVICE_ERROR);
 		}
 		else
 		{ 

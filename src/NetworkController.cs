@@ -81,13 +81,13 @@ public class NetworkController : MonoSingleton<NetworkController> {
         }
 
         // With no network outside the intro scene, the request is dropped and the player chooses
-        // offline lobby (button 0) or a return to the intro; neither callback is invoked.
+        // offline lobby (the left button) or a return to the intro; neither callback is invoked.
         if(Application.internetReachability == NetworkReachability.NotReachable && 
             Configuration.AppType == Configuration.AppTypes.DrametorSlotsKr && 
             GlobalData.currentScene != PELDERIXSceneType.Intro) {
             // offline mode popup
             PopupManager.Instance.OpenSystemPopup(SystemPopupTypes.OfflineMode, (btnIndex) => {
-                if (btnIndex == 0) {
+                if (btnIndex == PELDERIXPopup.LEFT_BUTTON) {
                     GlobalData.PlayMode = PELDERIX.PlayModes.Offline;
                     GlobalData.IsFirstLobbyData = false;
                     SlotSceneManager.Instance.LoadScene(PELDERIXSceneType.Lobby);
@@ -256,7 +256,7 @@ public class NetworkController : MonoSingleton<NetworkController> {
             // Success
             if (callback.normal != null) {
                 var response = new NetworkResponse();
-                response.code = (int)ErrorCode.COMMON_SUCCESS;
+                response.code = ErrorCode.COMMON_SUCCESS;
                 response.dataAsText = httpResponse.DataAsText;
                 
                 if (zipPacket == true && httpRequest.Uri.ToString().Contains("image.dorlelio.com") == false) {
@@ -289,7 +289,7 @@ public class NetworkController : MonoSingleton<NetworkController> {
             return;
         } else {
             NetworkResponse response = new NetworkResponse();
-            response.code = (int)ErrorCode.COMMON_SUCCESS;
+            response.code = ErrorCode.COMMON_SUCCESS;
             response.dataAsText = responseData;
 
             callback(response);
@@ -378,9 +378,9 @@ public class NetworkController : MonoSingleton<NetworkController> {
                     }
                 }
 
-                NET_ExceptionReport_S2C enetError = JsonUtility.FromJson<NET_ExceptionReport_S2C>(responseText);
+                NET_ExceptionReport_S2C exceptionReport = JsonUtility.FromJson<NET_ExceptionReport_S2C>(responseText);
 
-                OnNetworkError(enetError.code, enetError.message, errorCallback);
+                OnNetworkError(exceptionReport.code, exceptionReport.message, errorCallback);
             } else if (httpResponse.StatusCode > 500) {
                 PopupManager.Instance.OpenSystemPopup(
                     SystemPopupTypes.ServerError,
@@ -397,11 +397,11 @@ public class NetworkController : MonoSingleton<NetworkController> {
                 OnNetworkError(httpResponse.StatusCode, string.Empty, errorCallback);
             }
         } else if (httpRequest.State == HTTPRequestStates.TimedOut) {
-            OnNetworkError((int)ErrorCode.TIMEOUT, string.Empty, errorCallback);
+            OnNetworkError(ErrorCode.TIMEOUT, string.Empty, errorCallback);
         } else {
             SlotUtil.Log.Error("Invalid response data req:" + targetString + " state:" + httpRequest.State);
 
-            OnNetworkError((int)ErrorCode.CONNECTION_FAIL, string.Empty, errorCallback);
+            OnNetworkError(ErrorCode.CONNECTION_FAIL, string.Empty, errorCallback);
         }
     }
 
@@ -436,13 +436,13 @@ public class NetworkController : MonoSingleton<NetworkController> {
     public delegate void OnNetworkResponse(NetworkResponse response);
 
     /// <summary>
-    /// Cases 6, 8 and 12 end in quitting the app or opening the store link; connection errors
+    /// System checkup, app version mismatch and duplicate login end in quitting the app or opening the store link; connection errors
     /// return to the intro scene.
     /// </summary>
     public void OpenSystemErrorPopup(int code, string message = null, Action<int> onClickButton = null)
     {
         switch(code) {
-        case (int)ErrorCode.CONNECTION_FAIL:
+        case ErrorCode.CONNECTION_FAIL:
             PopupManager.Instance.OpenSystemPopup(
                 SystemPopupTypes.ConnectionError,
                 (btnIndex) => {
@@ -452,25 +452,25 @@ public class NetworkController : MonoSingleton<NetworkController> {
             break;
 
         // Only the timeout popup forwards onClickButton, so callers can resume after it.
-        case (int)ErrorCode.TIMEOUT:
+        case ErrorCode.TIMEOUT:
             PopupManager.Instance.OpenSystemPopup(
                 SystemPopupTypes.TimeoutError,
                 onClickButton
             );
             break;
 
-        case 6:
+        case ErrorCode.COMMON_SYSTEM_CHECKUP:
             PopupManager.Instance.OpenSystemPopup(
                 SystemPopupTypes.Maintenance, 
                 message,
-                (string)null, // link
+                null, // link
                 (t) => {
                     Application.Quit();
                 }
             );
             break;
 
-        case 8:
+        case ErrorCode.COMMON_APP_VER_NOTMATCH:
             PopupManager.Instance.OpenSystemPopup(
                 SystemPopupTypes.UpdateRequired,
                 (t) => {
@@ -479,7 +479,7 @@ public class NetworkController : MonoSingleton<NetworkController> {
             );
             break;
 
-        case 12:
+        case ErrorCode.COMMON_DUP_AUTH_CHECK:
             PopupManager.Instance.OpenSystemPopup(
                 SystemPopupTypes.MultiDevice,
                 (t) => {

@@ -21,7 +21,7 @@ public class OfferProcessedResultEventArgs : EventArgs
             Dictionary<string, object> payload = args[0] as Dictionary<string, object>;
             // Only a payload holding a "u" key is parsed as a player; anything else yields no
             // event.
-            if (payload != null && payload.ContainsKey("u"))
+            if (payload != null && payload.ContainsKey(PayloadManager.USER))
             {
                 return new OfferProcessedResultEventArgs(payload);
             }

@@ -12,7 +12,7 @@ public abstract class SlotAuthBase
     /// <summary>
     /// Game server error code for maintenance; it shows the maintenance popup and quits.
     /// </summary>
-    private const int SERVER_MAINTENANCE_CODE = 6;
+    private const int SERVER_MAINTENANCE_CODE = ErrorCode.COMMON_SYSTEM_CHECKUP;
 
     public event System.Action<long> LoginCompleteEvent;
     public event System.Action LogoutCompleteEvent;
@@ -168,7 +168,7 @@ public abstract class SlotAuthBase
             {
                 // Maintenance skips OnLogin, so the callback is never called; the app quits when
                 // the popup is closed.
-                MonoSingleton<PopupManager>.Instance.OpenSystemPopup(SystemPopupTypes.Maintenance, error.message, (string)null, (t) => { Application.Quit(); });
+                MonoSingleton<PopupManager>.Instance.OpenSystemPopup(SystemPopupTypes.Maintenance, error.message, null, (t) => { Application.Quit(); });
             }
             else
             {
@@ -384,7 +384,7 @@ public abstract class SlotAuthBase
         }
         else if (resultCode == PELDERIX.LOGIN_CANCELLED_ERROR)
         {
-            MonoSingleton<PopupManager>.Instance.OpenSystemPopup(SystemPopupTypes.LoginCancelled, (System.Action<int>)null);
+            MonoSingleton<PopupManager>.Instance.OpenSystemPopup(SystemPopupTypes.LoginCancelled, null);
         }
         else
         {

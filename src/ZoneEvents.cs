@@ -84,7 +84,7 @@ public class AdOfferResultEventArgs : EventArgs
 
 		PlayerObject = null;
 		// The payload must be non-null here; only CreateEvent guarantees that.
-		if (payload.ContainsKey("u"))
+		if (payload.ContainsKey(PayloadManager.USER))
 		{
 			PlayerObject = PayloadManager.Instance.ParseUserPayload(payload);
 		}

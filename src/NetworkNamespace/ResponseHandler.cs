@@ -22,7 +22,7 @@ public class ResponseHandler<T> where T : ResponsePacket {
         Data = JsonUtility.FromJson<T>(response.dataAsText);
 
         // Maintenance and quest checks run only for successful replies.
-        if (Data.resultCode == (int) ErrorCode.COMMON_SUCCESS) {
+        if (Data.resultCode == ErrorCode.COMMON_SUCCESS) {
             CheckMaintenance();
             CheckQuestProgressNotification();
         }

@@ -37,7 +37,7 @@ namespace GlobalSlot.Authentication
 			{
 				MonoSingleton<PopupManager>.Instance.OpenSystemPopup(SystemPopupTypes.FBLogout, delegate(int btnIndex){
 
-					if(btnIndex == 0)
+					if(btnIndex == PELDERIXPopup.LEFT_BUTTON)
 					{
 						FBWrapper.Logout();
 						base.Logout();
@@ -57,7 +57,7 @@ namespace GlobalSlot.Authentication
 				{
 					FBWrapper.Login((int result) => {
 						
-						if(result == 0)
+						if(result == PELDERIX.NO_ERROR)
 						{
 							AccountLink(type, FBWrapper.AccessToken, Facebook.Unity.AccessToken.CurrentAccessToken.UserId);
 						}
@@ -73,12 +73,12 @@ namespace GlobalSlot.Authentication
 		
 		private void OnFBLogin(int result, PELDERIX.OnCompleted callback)
 		{
-			if(result == 0)
+			if(result == PELDERIX.NO_ERROR)
 			{
 				Analytics.TraceEndTime(Analytics.TraceTypes.LOGIN_FB, string.Empty);
 				// Friends load starts before the server login and does not wait for it.
 				FBWrapper.LoadFriends(FBWrapper.ImageTypes.Small);
-				Login(GlobalSlot.PELDERIX.AuthTypes.Facebook, FBWrapper.AccessToken, string.Empty, callback);
+				Login(PELDERIX.AuthTypes.Facebook, FBWrapper.AccessToken, string.Empty, callback);
 			}
 			else
 				OnLogin(result, callback);
