@@ -85,16 +85,14 @@ public class BonusSummaryWindow : BonusBaseWindow
         Transform child = node.FindChild(FREE_SPIN_SUMMARY_FIELDS);
         if (child != null)
         {
-            GameObject go = child.gameObject;
-            _summaryField = go.AddComponent<FreeSpinSummaryField>();
+            _summaryField = child.gameObject.AddComponent<FreeSpinSummaryField>();
         }
         else
         {
             child = node.Find(MINI_GAME_SUMMARY_FIELDS);
             if (child != null)
             {
-                GameObject go = child.gameObject;
-                _summaryField = go.AddComponent<MiniGameSummaryField>();
+                _summaryField = child.gameObject.AddComponent<MiniGameSummaryField>();
             }
         }
 

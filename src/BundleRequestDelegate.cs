@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Receives the result pack of a bundle request for asset type T.
 /// </summary>
-public delegate void BundleRequestDelegate<T>(BundleDownloadReturnPack<T> callback);
+public delegate void BundleRequestDelegate<T>(BundleDownloadReturnPack<T> result);
 
 /// <summary>
 /// Selects which kind of object a bundle download hands back.

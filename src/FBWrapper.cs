@@ -66,7 +66,7 @@ public class FBWrapper
 				IsInitialized = true;
 				if (callback != null)
 				{
-					callback.Invoke(0);
+					callback.Invoke(PELDERIX.NO_ERROR);
 				}
 			});
 		}
@@ -102,7 +102,7 @@ public class FBWrapper
 				FBWrapper.AccessToken = result.AccessToken.TokenString;
 			}
 			// Reports 0 even when the refresh fails. AccessToken then keeps the current token.
-			callback.Invoke(0);
+			callback.Invoke(PELDERIX.NO_ERROR);
 		});
 	}
 
@@ -113,11 +113,11 @@ public class FBWrapper
 			if (FB.IsLoggedIn)
 			{
 				FBWrapper.AccessToken = Facebook.Unity.AccessToken.CurrentAccessToken.TokenString;
-				callback.Invoke(0);
+				callback.Invoke(PELDERIX.NO_ERROR);
 			}
 			else
 			{
-				callback.Invoke(10100);
+				callback.Invoke(PELDERIX.LOGIN_CANCELLED_ERROR);
 			}
 		});
 	}
@@ -137,16 +137,16 @@ public class FBWrapper
 			if (string.IsNullOrEmpty(result.Error))
 			{
 				Dictionary<string, object> dictionary = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
-				if (dictionary.ContainsKey("locale"))
+				if (dictionary.ContainsKey(KEY_LOCALE))
 				{
-					Locale = dictionary["locale"] as string;
+					Locale = dictionary[KEY_LOCALE] as string;
 				}
 			}
 			else
 			{
 				Log.Error(string.Format("Failed to get facebook user info. error:{0}", result.Error));
 			}
-			callback.Invoke(0);
+			callback.Invoke(PELDERIX.NO_ERROR);
 		});
 	}
 
@@ -156,8 +156,8 @@ public class FBWrapper
 		// empty list rather than null.
 		Friends = null;
 		// The enum value sets both picture width and height, e.g. Large asks for 200 by 200.
-		string text = string.Format("/me/friends?fields=id,name,picture.width({0}).height({0})", (int)type);
-		FB.API(text, HttpMethod.GET, delegate(IGraphResult result)
+		string graphPath = string.Format("/me/friends?fields=id,name,picture.width({0}).height({0})", (int)type);
+		FB.API(graphPath, HttpMethod.GET, delegate(IGraphResult result)
 		{
 			List<UserData> list = new List<UserData>();
 			if (string.IsNullOrEmpty(result.Error))
@@ -176,8 +176,8 @@ public class FBWrapper
 	{
 		// Only the first 200 entries are requested. Here callback is required, because unlike
 		// LoadFriends it is called without a null check.
-		string text = "/me/invitable_friends?limit=200&fields=id,name,picture.width(" + (int)type + ").height(" + (int)type + ")";
-		FB.API(text, HttpMethod.GET, delegate(IGraphResult result)
+		string graphPath = "/me/invitable_friends?limit=200&fields=id,name,picture.width(" + (int)type + ").height(" + (int)type + ")";
+		FB.API(graphPath, HttpMethod.GET, delegate(IGraphResult result)
 		{
 			List<UserData> list = new List<UserData>();
 			if (string.IsNullOrEmpty(result.Error))
@@ -204,20 +204,19 @@ public class FBWrapper
 				Dictionary<string, object> dictionary = MiniJSON.Json.Deserialize(result.RawResult) as Dictionary<string, object>;
 				if (dictionary.ContainsKey("cancelled"))
 				{
-					bool flag = Convert.ToBoolean(dictionary["cancelled"]);
-					if (flag)
+					if (Convert.ToBoolean(dictionary["cancelled"]))
 					{
-						callback(10100);
+						callback(ErrorCode.USER_CANCELLED);
 						return;
 					}
 				}
 				
 				AdjustManager.trackEvent("Share_FB");
-				callback(0);
+				callback(PELDERIX.NO_ERROR);
 			}
 			else
 			{
-				callback.Invoke(11000);
+				callback.Invoke(ErrorCode.FB_FEED_FAIL);
 			}
 		});
 	}
@@ -249,19 +248,18 @@ public class FBWrapper
 					Dictionary<string, object> dictionary = MiniJSON.Json.Deserialize(result.RawResult) as Dictionary<string, object>;
 					if (dictionary.ContainsKey("cancelled"))
 					{
-						bool flag = Convert.ToBoolean(dictionary["cancelled"]);
-						if (flag)
+						if (Convert.ToBoolean(dictionary["cancelled"]))
 						{
-							callback(10100);
+							callback(ErrorCode.USER_CANCELLED);
 							return;
 						}
 					}
-					callback(0);
+					callback(PELDERIX.NO_ERROR);
 				}
 				else
 				{
 					Log.Error("FB AppRequest Fail : " + result.Error);
-					callback(11001);
+					callback(ErrorCode.FB_APP_REQUEST_FAIL);
 				}
 			});
 		}
@@ -278,17 +276,17 @@ public class FBWrapper
 	private static void DeserializeFBUserData(string jsonString, ref UserData userData)
 	{
 		Dictionary<string, object> dictionary = Json.Deserialize(jsonString) as Dictionary<string, object>;
-		if (dictionary.ContainsKey("id"))
+		if (dictionary.ContainsKey(KEY_ID))
 		{
-			userData.Id = dictionary["id"] as string;
+			userData.Id = dictionary[KEY_ID] as string;
 		}
-		if (dictionary.ContainsKey("name"))
+		if (dictionary.ContainsKey(KEY_NAME))
 		{
-			userData.Name = dictionary["name"] as string;
+			userData.Name = dictionary[KEY_NAME] as string;
 		}
-		if (dictionary.ContainsKey("url"))
+		if (dictionary.ContainsKey(KEY_URL))
 		{
-			userData.ProfileImageUrl = dictionary["url"] as string;
+			userData.ProfileImageUrl = dictionary[KEY_URL] as string;
 		}
 	}
 
@@ -299,21 +297,21 @@ public class FBWrapper
 	private static void DeserializeFBUserDatas(string jsonString, ref List<UserData> userDatas)
 	{
 		Dictionary<string, object> dictionary = (Json.Deserialize(jsonString) as Dictionary<string, object>);
-		List<object> list = dictionary["data"] as List<object>;
+		List<object> list = dictionary[KEY_DATA] as List<object>;
 		foreach (object item in list)
 		{
-			Dictionary<string, object> dictionary2 = item as Dictionary<string, object>;
-			Dictionary<string, object> dictionary3 = ((Dictionary<string, object>)dictionary2["picture"])["data"] as Dictionary<string, object>;
-			string id = dictionary2["id"] as string;
-			string name = dictionary2["name"] as string;
-			string url = dictionary3["url"] as string;
-			UserData item2 = new UserData
+			Dictionary<string, object> friend = item as Dictionary<string, object>;
+			Dictionary<string, object> pictureData = ((Dictionary<string, object>)friend[KEY_PICTURE])[KEY_DATA] as Dictionary<string, object>;
+			string id = friend[KEY_ID] as string;
+			string name = friend[KEY_NAME] as string;
+			string url = pictureData[KEY_URL] as string;
+			UserData friendData = new UserData
 			{
 				Id = id,
 				Name = name,
 				ProfileImageUrl = url
 			};
-			userDatas.Add(item2);
+			userDatas.Add(friendData);
 		}
 	}
 }

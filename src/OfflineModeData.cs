@@ -10,12 +10,12 @@ using SlotUtil;
 /// </summary>
 public class OfflineModeData
 {
-	private const string ML_F_PATH = "Data/lobby";
-	private const string SM_F_PATH = "Data/zeus";
-	private const string S_F_PATH = "Data/s{0}";
-	private const string P_KEY = "s.om.c";
+	private const string LOBBY_FILE_PATH = "Data/lobby";
+	private const string SLOT_INFO_FILE_PATH = "Data/zeus";
+	private const string SPIN_FILE_PATH = "Data/s{0}";
+	private const string OFFLINE_COIN_KEY = "s.om.c";
 
-	private const long D_C_A = 500000;
+	private const long DEFAULT_COIN_AMOUNT = 500000;
 
 	private const int MIN_INDEX = 0;
 	private const int MAX_INDEX = 30;
@@ -27,27 +27,27 @@ public class OfflineModeData
 	
 		if (packet.GetType() == typeof(NET_GetLobbyInfo_C2S))
 		{
-			textAsset = Resources.Load<TextAsset>(ML_F_PATH);
-			var tmp = JsonUtility.FromJson<NET_GetLobbyInfo_S2C>(textAsset.text);
+			textAsset = Resources.Load<TextAsset>(LOBBY_FILE_PATH);
+			var lobbyInfo = JsonUtility.FromJson<NET_GetLobbyInfo_S2C>(textAsset.text);
 			// Uses the balance saved by the last offline spin, or 500000 when nothing has been
 			// saved yet.
-			tmp.userData.coin = Convert.ToInt64(PlayerPrefs.GetString(P_KEY, D_C_A.ToString()));
-			tmp.userData.profileImageUrl = GlobalData.player.profileImageUrl;
-			json = JsonUtility.ToJson(tmp);
+			lobbyInfo.userData.coin = Convert.ToInt64(PlayerPrefs.GetString(OFFLINE_COIN_KEY, DEFAULT_COIN_AMOUNT.ToString()));
+			lobbyInfo.userData.profileImageUrl = GlobalData.player.profileImageUrl;
+			json = JsonUtility.ToJson(lobbyInfo);
 		} 
 		else if (packet.GetType() == typeof(NET_GetSlotInfo_C2S))
 		{
-			textAsset = Resources.Load<TextAsset>(SM_F_PATH);
-			var tmp = JsonUtility.FromJson<NET_GetSlotInfo_S2C>(textAsset.text);
-			tmp.userData.coin = GlobalData.player.coin;
-			tmp.userData.profileImageUrl = GlobalData.player.profileImageUrl;
-			json = JsonUtility.ToJson(tmp);
+			textAsset = Resources.Load<TextAsset>(SLOT_INFO_FILE_PATH);
+			var slotInfo = JsonUtility.FromJson<NET_GetSlotInfo_S2C>(textAsset.text);
+			slotInfo.userData.coin = GlobalData.player.coin;
+			slotInfo.userData.profileImageUrl = GlobalData.player.profileImageUrl;
+			json = JsonUtility.ToJson(slotInfo);
 		}
 		else if (packet.GetType() == typeof(NET_Spin_C2S))
 		{
 			// The int overload excludes its upper bound, so files s0 through s29 must all exist.
 			int index = UnityEngine.Random.Range(MIN_INDEX, MAX_INDEX);
-			string path = string.Format(S_F_PATH, index);
+			string path = string.Format(SPIN_FILE_PATH, index);
 
 			textAsset = Resources.Load<TextAsset>(path);
 			Dictionary<string, object> doc = Json.Deserialize(textAsset.text) as Dictionary<string, object>;
@@ -60,21 +60,21 @@ public class OfflineModeData
 			{
 				long wonAmount = (long)won["a"];
 				// Scales the sample payout by bet index plus one, e.g. 200 at index 2 becomes 600.
-				long pAmount = wonAmount * (GlobalData.player.currentBetIndex + 1);
+				long scaledAmount = wonAmount * (GlobalData.player.currentBetIndex + 1);
 
-				won["a"] = pAmount;
-				totalWonCoin += pAmount;
+				won["a"] = scaledAmount;
+				totalWonCoin += scaledAmount;
 			}
 
 			// E.g. 1,000,000 coins, a 5,000 bet and 600 won give 995,600. That total is saved so
 			// the next lobby load shows it.
-			long aftCoin = GlobalData.player.coin - GlobalData.player.currentBetCoin + totalWonCoin;
+			long coinAfterSpin = GlobalData.player.coin - GlobalData.player.currentBetCoin + totalWonCoin;
 
 			Dictionary<string, object> updateInfo =  spinResult["u"] as Dictionary<string, object>;
-			updateInfo["coin"] = aftCoin;
+			updateInfo["coin"] = coinAfterSpin;
 			updateInfo["profileImageUrl"] = GlobalData.player.profileImageUrl;
 
-			PlayerPrefs.SetString(P_KEY, aftCoin.ToString());
+			PlayerPrefs.SetString(OFFLINE_COIN_KEY, coinAfterSpin.ToString());
 
 			json = Json.Serialize(doc);
 		}

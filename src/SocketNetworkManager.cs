@@ -1,5 +1,5 @@
 /// <summary>
-/// The scene's Socket.IO side; the first commit names it only as a field's type.
+/// The scene's Socket.IO side.
 /// </summary>
 public class SocketNetworkManager
 {
