@@ -436,8 +436,8 @@ public class NetworkController : MonoSingleton<NetworkController> {
     public delegate void OnNetworkResponse(NetworkResponse response);
 
     /// <summary>
-    /// System checkup, app version mismatch and duplicate login end in quitting the app or opening the store link; connection errors
-    /// return to the intro scene.
+    /// System checkup, app version mismatch and duplicate login end in quitting the app or opening
+    /// the store link; connection errors return to the intro scene.
     /// </summary>
     public void OpenSystemErrorPopup(int code, string message = null, Action<int> onClickButton = null)
     {
